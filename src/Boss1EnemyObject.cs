@@ -415,7 +415,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// Idle IEnumerator
 	virtual protected IEnumerator Idle() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isIdleEnd = false;
 		if(!_animation.IsPlaying("IdleAction")) _animation.Play("IdleAction");		
@@ -432,7 +432,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// Ready IEnumerator
 	virtual protected IEnumerator Ready() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		yield return null;
 				
@@ -446,7 +446,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// MoveIn IEnumerator
 	virtual protected IEnumerator MoveIn() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		
 		_isIdleEnd = false;
@@ -482,7 +482,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// MoveOut IEnumerator
 	virtual protected IEnumerator MoveOut() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isIdleEnd = false;
 		if(!_animation.IsPlaying("IdleAction")) _animation.Play("IdleAction");		
@@ -516,7 +516,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// AttackReady IEnumerator
 	virtual protected IEnumerator AttackReady() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isIdleEnd = false;
 		if(!_animation.IsPlaying("IdleAction")) _animation.Play("IdleAction");		
@@ -550,7 +550,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// AttackCharging IEnumerator
 	virtual protected IEnumerator AttackCharging() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isDamageEnable = true;
 		_isAttackChargingStartEnd = false;
@@ -579,7 +579,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// Attack IEnumerator
 	virtual protected IEnumerator Attack() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isDamageEnable = true;
 		_isAttackChargingStartEnd = false;
@@ -625,7 +625,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// AttackDone IEnumerator
 	virtual protected IEnumerator AttackDone() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		if(!_animation.IsPlaying("AttackDone")) _animation.Play("AttackDone");		
 		_isDamageEnable = true;
@@ -641,7 +641,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 
 	// Broken IEnumerator
 	virtual protected IEnumerator Broken() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 
         if (Managers.Audio != null) {
             Managers.Audio.PlayFXSound(AudioManager.FX_SOUND.FX_EXPLOSION, false);
@@ -668,7 +668,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// EscapeReady IEnumerator
 	virtual protected IEnumerator EscapeReady() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isIdleEnd = false;
 		if(!_animation.IsPlaying("IdleAction")) _animation.Play("IdleAction");		
@@ -685,7 +685,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// Escape IEnumerator
 	virtual protected IEnumerator Escape() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isIdleEnd = false;
 		if(!_animation.IsPlaying("IdleAction")) _animation.Play("IdleAction");		
@@ -722,7 +722,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 
 	// Gone IEnumerator
 	virtual protected IEnumerator Gone() {
-		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2) yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isDamageEnable = false;
 		DestroyGameObject(0);

@@ -249,7 +249,7 @@ public class Boss2EnemyObject : BossEnemyObject
 			return;
 		}
 		
-		if( ctEvent.otherCollider.tag.Equals("BULLET") && ctEvent.triggerType == SmoothMoves.ColliderTriggerEvent.TRIGGER_TYPE.ENTER )	{
+		if( ctEvent.otherCollider.tag.Equals("BULLET") && ctEvent.triggerType == SmoothMoves.ColliderTriggerEvent.TRIGGER_TYPE.Enter )	{
 			BulletObject bulletObject = ctEvent.otherCollider.GetComponent<BulletObject>();
 			
 			float bulletDamage = bulletObject.BulletDamage;
@@ -401,7 +401,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 대기 상태
 	protected virtual IEnumerator Idle()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -426,7 +426,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 보스 등장 시작 상태
 	protected virtual IEnumerator Ready()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		yield return null;
 		
@@ -441,7 +441,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 보스가 등장하는 상태
 	protected virtual IEnumerator MoveIn()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -484,7 +484,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 등장을 마치고 기본 공격 상태로 돌아가는 상태
 	protected virtual IEnumerator MoveOut()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -526,7 +526,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 기본 공격 상태
 	protected virtual IEnumerator AttackReady()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -571,7 +571,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 공격 상태
 	protected virtual IEnumerator Attack()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isDamageEnable = true;
 		
@@ -610,7 +610,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 공격 완료 상태
 	protected virtual IEnumerator AttackDone()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -637,7 +637,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 파괴되는 상태
 	protected virtual IEnumerator Broken()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		if( (Managers.Audio != null) )
 		{
@@ -670,7 +670,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 보스가 사라지기 전 준비 상태
 	protected virtual IEnumerator EscapeReady()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -690,7 +690,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 보스가 사라지는 상태
 	protected virtual IEnumerator Escape()
 	{
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -738,7 +738,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	// 활성화되어 있는 오브젝트 삭제 가능
 	protected virtual IEnumerator Gone()
     {
-		if( _bossEnemyObjectType == BossEnemyObjectType.None) yield break;
+		if( _bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isDamageEnable = false;
 		

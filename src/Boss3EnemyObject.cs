@@ -287,7 +287,7 @@ public class Boss3EnemyObject : BossEnemyObject
 		}
 		
 		//Check for Bullet collisions
-		if(ctEvent.otherCollider.tag.Equals("BULLET") && ctEvent.triggerType == ColliderTriggerEvent.TRIGGER_TYPE.OnSmoothMovesColliderEnter2D)
+		if(ctEvent.otherCollider.tag.Equals("BULLET") && ctEvent.triggerType == ColliderTriggerEvent.TRIGGER_TYPE.Enter)
 		{   
 			BulletObject  _bulletObject = (BulletObject)(ctEvent.otherCollider.GetComponent<BulletObject>());
 			float damage = _bulletObject.BulletDamage;
@@ -449,7 +449,7 @@ public class Boss3EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator Idle()
 	{
-		if(_bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(_bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		_isIdleEnd = false;
 
@@ -470,7 +470,7 @@ public class Boss3EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator Ready()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		yield return null;
 		
@@ -484,7 +484,7 @@ public class Boss3EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator MoveIn()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		_isIdleEnd = false;
 
@@ -522,7 +522,7 @@ public class Boss3EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator MoveOut()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		_isIdleEnd = false;
 
@@ -560,7 +560,7 @@ public class Boss3EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator AttackReady()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		_isIdleEnd = false;
 
@@ -611,7 +611,7 @@ public class Boss3EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator Attack()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 
 		//Attack damage active
 		_isDamageEnable = true;
@@ -639,7 +639,7 @@ public class Boss3EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator AttackDone()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		_isIdleEnd = false;
 
@@ -673,7 +673,7 @@ public class Boss3EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator Broken()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		if(Managers.Audio != null)
 		{
@@ -704,7 +704,7 @@ public class Boss3EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator EscapeReady()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		_isIdleEnd = false;
 
@@ -721,7 +721,7 @@ public class Boss3EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator Escape()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 
 		StopCoroutine("MeteorAttack");
 		
@@ -766,7 +766,7 @@ public class Boss3EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator Gone()
 	{
-		if(this._bossEnemyObjectType == BossEnemyObjectTypes.BOSS.NONE)	yield break;
+		if(this._bossEnemyObjectType == BossEnemyObjectType.Type_None)	yield break;
 		
 		_isDamageEnable = false;
 

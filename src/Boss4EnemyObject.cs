@@ -407,7 +407,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	#region BossEnemy Animation Coroutine Method
 	protected virtual IEnumerator Idle()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		_isIdleEnd = false;
 		
 		if (!_animation.IsPlaying("IdleAction"))
@@ -428,7 +428,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator Ready()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 
 		yield return null;
 		while (_bossEnemyState == BossEnemyState.Ready)
@@ -441,7 +441,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator MoveIn()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 
 		_isIdleEnd = false;
 
@@ -477,7 +477,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator MoveOut()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -516,7 +516,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	protected virtual IEnumerator AttackReady()
 	{
 		_isMoving = true;
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -557,7 +557,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator Attack()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isDamageEnable = true;
 		if (_bossAttackType == 1)
@@ -594,7 +594,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator Attack1()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		if (!_animation.IsPlaying("Attack_1"))
 		{
@@ -613,7 +613,7 @@ public class Boss4EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator Attack2()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		if (!_animation.IsPlaying("Attack_2"))
 		{
@@ -632,7 +632,7 @@ public class Boss4EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator Attack3()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		if (!_animation.IsPlaying("Attack_3"))
 		{
@@ -863,7 +863,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator AttackDone()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		_isIdleEnd = false;
 		
@@ -888,7 +888,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator Broken()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 		
 		if (Managers.Audio != null)
 		{
@@ -914,7 +914,7 @@ public class Boss4EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator EscapeReady()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 
 		_isIdleEnd = false;
 		
@@ -934,7 +934,7 @@ public class Boss4EnemyObject : BossEnemyObject
 	
 	protected virtual IEnumerator Escape()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 
 		_isIdleEnd = false;
 		
@@ -977,7 +977,7 @@ public class Boss4EnemyObject : BossEnemyObject
 
 	protected virtual IEnumerator Gone()
 	{
-		if (_bossEnemyObjectType == BossEnemyObjectType.PRESENTATION) yield break;
+		if (_bossEnemyObjectType == BossEnemyObjectType.Type_None) yield break;
 
 		_isDamageEnable = false;
 		DestroyGameObject(0);

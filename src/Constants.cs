@@ -19,6 +19,9 @@ public class Constants : MonoBehaviour {
     public static readonly int MAX_WEAPON_NUMBER = 8;
     public static readonly int MAX_SUMMON_NUMBER = 26;
 
+    public enum CHARACTER_STATE { NotHave, Active, Selected }
+    public enum CHARACTER_BUTTON { Active, Selected, NotHaveCoin, NotHave }
+
     public static readonly string DefalutAppName = "orehrepap";
 
     public static readonly string[] characterNameList ={

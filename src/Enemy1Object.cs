@@ -102,7 +102,7 @@ public class Enemy1Object : EnemyBaseObject
 
 	protected virtual IEnumerator Damaged()
 	{
-		if(_enemyCharacterType == EnemyCharacterType.None) yield break;
+		if(_enemyCharacterType == EnemyCharacterType.Enemy_None) yield break;
 
         // Two red-white cycles of 0.05 s each, 0.2 s in all; a hit during the flash starts a
         // further copy alongside it.
@@ -181,7 +181,7 @@ public class Enemy1Object : EnemyBaseObject
 
     protected virtual IEnumerator Idle()
     {
-        if (_enemyCharacterType == EnemyCharacterType.None)
+        if (_enemyCharacterType == EnemyCharacterType.Enemy_None)
         {
             yield break;
         }
@@ -201,7 +201,7 @@ public class Enemy1Object : EnemyBaseObject
 
     private IEnumerator Ready()
     {
-        if (_enemyCharacterType == EnemyCharacterType.None)
+        if (_enemyCharacterType == EnemyCharacterType.Enemy_None)
         {
             yield break;
         }
@@ -226,7 +226,7 @@ public class Enemy1Object : EnemyBaseObject
 
     protected virtual IEnumerator Attack()
     {
-        if (_enemyCharacterType == EnemyCharacterType.None)
+        if (_enemyCharacterType == EnemyCharacterType.Enemy_None)
         {
             yield break;
         }
@@ -245,7 +245,7 @@ public class Enemy1Object : EnemyBaseObject
 
     protected virtual IEnumerator Dead()
     {
-        if (_enemyCharacterType == EnemyCharacterType.None)
+        if (_enemyCharacterType == EnemyCharacterType.Enemy_None)
         {
             yield break;
         }
@@ -271,7 +271,7 @@ public class Enemy1Object : EnemyBaseObject
 
     protected virtual IEnumerator Gone()
     {
-		if(_enemyCharacterType == EnemyCharacterType.None) yield break;
+		if(_enemyCharacterType == EnemyCharacterType.Enemy_None) yield break;
 
         DestroyPatternObject(0);
         yield return null;

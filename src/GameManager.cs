@@ -507,7 +507,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 	/// Item get callback event function
 	/// </summary>
 	/// <param name="_coinIndex">_coin color index.</param>
-	void OnCoinComplete(int _coinIndex)
+	protected virtual void OnCoinComplete(int _coinIndex)
 	{
 		int amount = 0;		
 		if(_coinIndex == 1) {
@@ -2205,7 +2205,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 	/// </summary>
 	/// <returns>The load.</returns>
 	/// <param name="strSceneName">String scene name.</param>
-	private IEnumerator StartLoad(string strSceneName)
+	protected IEnumerator StartLoad(string strSceneName)
 	{
 		ClearMemory();
 		

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Facebook;
 using System;
 using SimpleJSON;
 

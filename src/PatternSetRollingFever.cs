@@ -250,7 +250,7 @@ public class PatternSetRollingFever : PatternSetRelationRolling
 		}
 	}
 
-	public virtual void CreateScore(float moveSpeed, string poolName, Vector3 createPosition, int state, int _patternLevel)
+	public override void CreateScore(float moveSpeed, string poolName, Vector3 createPosition, int state, int _patternLevel)
 	{
 		GameObject createdScoreTextMesh = PoolManager.Spawn(poolName);
 		

@@ -1,0 +1,4 @@
+// Base of the coin sprites drawn to the magnet (CoinMagnetSpriteObject).
+public class CoinBaseSpriteObject : DHPoolSpriteObject
+{
+}

@@ -1,0 +1,9 @@
+namespace GameBalanceDataManager
+{
+	public class PopupItem
+	{
+		public int PopUpIndex;
+		public string ImageURL;
+		public string LinkURL;
+	}
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace GameBalanceDataManager
+{
+	public class ReceiveMessage
+	{
+		public List<ReceiveMessageItem> ReceiveMessageItemList;
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace GameBalanceDataManager
+{
+	// Items received since the last sign-in, shown when isInitialize.
+	public class ReceiveMessageData
+	{
+		public bool isInitialize;
+		public List<ReceiveMessageItem> ReceiveMessageItemList = new List<ReceiveMessageItem>();
+	}
+}

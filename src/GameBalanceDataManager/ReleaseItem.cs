@@ -1,0 +1,6 @@
+namespace GameBalanceDataManager
+{
+	public class ReleaseItem
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace GameBalanceDataManager
+{
+	// What the server adds to the player's data (the "extend" of ReadUserData).
+	public class UserDataExtendData
+	{
+		public AttendanceData AttendanceData = new AttendanceData();
+		public ReceiveMessageData ReceiveMessageData = new ReceiveMessageData();
+	}
+}

@@ -1,0 +1,126 @@
+using System;
+using System.Globalization;
+using System.Text;
+
+// The game's run-time value store: values are kept in memory as Base64 of their invariant text
+// XOR-ed with the bytes of a key. "" or null decode to 0, false or "".
+public static class LoadingWindows
+{
+	static byte[] Xor(byte[] bytes, string key)
+	{
+		byte[] keyBytes = Encoding.UTF8.GetBytes(key);
+		for(int i = 0; i < bytes.Length; i++) {
+			bytes[i] ^= keyBytes[i % keyBytes.Length];
+		}
+		return bytes;
+	}
+
+	static string Encode(string value, string key)
+	{
+		return Convert.ToBase64String(Xor(Encoding.UTF8.GetBytes(value), key));
+	}
+
+	public static string NextD(this string value, string key)
+	{
+		if(string.IsNullOrEmpty(value)) {
+			return string.Empty;
+		}
+		return Encoding.UTF8.GetString(Xor(Convert.FromBase64String(value), key));
+	}
+
+	public static string NextE(this string value, string key)
+	{
+		return Encode(value ?? string.Empty, key);
+	}
+
+	public static string NextE(this string value, string key, string defaultValue)
+	{
+		return Encode(value ?? defaultValue, key);
+	}
+
+	public static string NextE(this int value, string key)
+	{
+		return Encode(value.ToString(CultureInfo.InvariantCulture), key);
+	}
+
+	public static string NextE(this float value, string key)
+	{
+		return Encode(value.ToString("R", CultureInfo.InvariantCulture), key);
+	}
+
+	public static string NextE(this bool value, string key)
+	{
+		return Encode(value ? "1" : "0", key);
+	}
+
+	public static string[] NextE(this int[] value, string key)
+	{
+		if(value == null) {
+			return null;
+		}
+		string[] result = new string[value.Length];
+		for(int i = 0; i < value.Length; i++) {
+			result[i] = value[i].NextE(key);
+		}
+		return result;
+	}
+
+	public static string[] NextE(this float[] value, string key)
+	{
+		if(value == null) {
+			return null;
+		}
+		string[] result = new string[value.Length];
+		for(int i = 0; i < value.Length; i++) {
+			result[i] = value[i].NextE(key);
+		}
+		return result;
+	}
+
+	public static string NextDstring(this string value, string key, string defaultValue)
+	{
+		string text = value.NextD(key);
+		return text.Length == 0 ? defaultValue : text;
+	}
+
+	public static int NextDint(this string value, string key)
+	{
+		string text = value.NextD(key);
+		return text.Length == 0 ? 0 : int.Parse(text, CultureInfo.InvariantCulture);
+	}
+
+	public static float NextDfloat(this string value, string key)
+	{
+		string text = value.NextD(key);
+		return text.Length == 0 ? 0f : float.Parse(text, CultureInfo.InvariantCulture);
+	}
+
+	public static bool NextDbool(this string value, string key)
+	{
+		return value.NextD(key) == "1";
+	}
+
+	public static int[] NextDintArray(this string[] value, string key)
+	{
+		if(value == null) {
+			return null;
+		}
+		int[] result = new int[value.Length];
+		for(int i = 0; i < value.Length; i++) {
+			result[i] = value[i].NextDint(key);
+		}
+		return result;
+	}
+
+	public static float[] NextDfloatArray(this string[] value, string key)
+	{
+		if(value == null) {
+			return null;
+		}
+		float[] result = new float[value.Length];
+		for(int i = 0; i < value.Length; i++) {
+			result[i] = value[i].NextDfloat(key);
+		}
+		return result;
+	}
+}

@@ -1,0 +1,66 @@
+// Stand-in for the Facebook SDK's FB: signs in a local player (FB_USER_ID, FB_USER_NAME) and answers from it.
+using System;
+using System.Collections.Generic;
+using Facebook;
+using Facebook.MiniJSON;
+
+public static class FB
+{
+	private static bool isLoggedIn;
+	private static int requestCount;
+
+	public static bool IsLoggedIn { get { return isLoggedIn; } }
+
+	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
+	{
+		if (onInitComplete != null) onInitComplete();
+	}
+
+	public static void Login(string scope, FacebookDelegate callback)
+	{
+		isLoggedIn = true;
+		Answer(callback, Json.Serialize(new Dictionary<string, object> { { "is_logged_in", true }, { "user_id", UserId() } }), null);
+	}
+
+	public static void Logout()
+	{
+		isLoggedIn = false;
+	}
+
+	public static void API(string query, HttpMethod method, FacebookDelegate callback)
+	{
+		if (!isLoggedIn)
+			Answer(callback, null, "Not logged in");
+		else if (query.StartsWith("/me"))
+			Answer(callback, Json.Serialize(new Dictionary<string, object> {
+				{ "id", UserId() }, { "name", UserName() }, { "user_id", UserId() }, { "nickname", UserName() } }), null);
+		else if (query.Contains("friends") || query.Contains("scores"))
+			Answer(callback, "{\"data\":[]}", null);
+		else
+			Answer(callback, null, "Unsupported query: " + query);
+	}
+
+	public static void AppRequest(string message, string[] to, string filters, string[] excludeIds, int? maxRecipients, string data, string title, FacebookDelegate callback)
+	{
+		requestCount++;
+		Answer(callback, Json.Serialize(new Dictionary<string, object> {
+			{ "request", UserId() + "_" + requestCount }, { "to", to != null ? to : new string[0] } }), null);
+	}
+
+	private static void Answer(FacebookDelegate callback, string text, string error)
+	{
+		if (callback != null) callback(new FBResult(text, error));
+	}
+
+	private static string UserId()
+	{
+		string id = Environment.GetEnvironmentVariable("FB_USER_ID");
+		return string.IsNullOrEmpty(id) ? "100001" : id;
+	}
+
+	private static string UserName()
+	{
+		string name = Environment.GetEnvironmentVariable("FB_USER_NAME");
+		return string.IsNullOrEmpty(name) ? "Player" : name;
+	}
+}

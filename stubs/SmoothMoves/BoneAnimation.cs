@@ -1,0 +1,92 @@
+// Stand-in for SmoothMoves' BoneAnimation: plays and stops animations by name and passes on the trigger events raised on it.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace SmoothMoves
+{
+	public delegate void UserTriggerDelegate(UserTriggerEvent userTriggerEvent);
+	public delegate void ColliderTriggerDelegate(ColliderTriggerEvent colliderTriggerEvent);
+
+	public class UserTriggerEvent
+	{
+		public string animationName;
+		public string tag;
+	}
+
+	public class ColliderTriggerEvent
+	{
+		public enum TRIGGER_TYPE { None, Enter, Stay, Exit }
+
+		public TRIGGER_TYPE triggerType;
+		public Collider otherCollider;
+	}
+
+	public class BoneAnimation : MonoBehaviour
+	{
+		[System.NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		UserTriggerDelegate userTriggers;
+		ColliderTriggerDelegate colliderTriggers;
+		string clip;
+		bool playing;
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState();
+				return s;
+			}
+		}
+
+		// Plays the last animation again.
+		public bool Play()
+		{
+			playing = clip != null;
+			return playing;
+		}
+
+		// The animation assets aren't here: an animation plays until it is stopped or another is played.
+		public bool Play(string animation)
+		{
+			clip = animation;
+			playing = true;
+			return true;
+		}
+
+		public bool IsPlaying(string name)
+		{
+			return playing && clip == name;
+		}
+
+		public void Stop()
+		{
+			playing = false;
+		}
+
+		public void SetBoneColor(string boneName, Color color, float blendingWeight)
+		{
+		}
+
+		public void RegisterUserTriggerDelegate(UserTriggerDelegate userTriggerDelegate)
+		{
+			userTriggers += userTriggerDelegate;
+		}
+
+		public void RegisterColliderTriggerDelegate(ColliderTriggerDelegate colliderTriggerDelegate)
+		{
+			colliderTriggers += colliderTriggerDelegate;
+		}
+
+		// Host side: raise a trigger as the animation assets would.
+		public void RaiseUserTrigger(UserTriggerEvent e)
+		{
+			if (userTriggers != null) userTriggers(e);
+		}
+
+		public void RaiseColliderTrigger(ColliderTriggerEvent e)
+		{
+			if (colliderTriggers != null) colliderTriggers(e);
+		}
+	}
+}
