@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public static void Register()
 	{
@@ -14,7 +14,8 @@ public static class Scenes
 		{
 			Root("Managers", typeof(UserDataManager), typeof(ConnectDataManager), typeof(KakaoManager), typeof(AudioManager),
 				typeof(LanguageManager), typeof(GameBalanceManager), typeof(PaymentManager), typeof(TstorePaymentManager));
-			Root("UI_common_pop_up", typeof(PopupManager), typeof(UICamera));
+			PopupManager pm = Root("UI_common_pop_up", typeof(PopupManager), typeof(UICamera)).GetComponent<PopupManager>();
+			foreach (var p in Popups) Child(pm, p.Key, p.Value);
 			Root("ManagerInitializeManager", typeof(ManagerInitializeManager));
 		});
 		Engine.RegisterScene("GameIntro", () => Root("GameIntroManager", typeof(GameIntroManager)));
@@ -23,7 +24,7 @@ public static class Scenes
 		Engine.RegisterScene("MainGame", () => Game(typeof(GameManager)));
 		Engine.RegisterScene("HardGame", () => Game(typeof(GameManager)));
 		Engine.RegisterScene("GameTutorial", () => Game(typeof(GameTutorialManager)));
-		Engine.RegisterScene("Ranking", () => Root("Ranking_UI", typeof(RankingManager)));
+		Engine.RegisterScene("Ranking", Ranking);
 		Engine.RegisterScene("Shop", () => Root("Shop_UI", typeof(ShopMainManager)));
 		Engine.RegisterScene("Character_ui", () => { Root("CharacterCardUI"); Root("CharacterChangeUI", typeof(CharacterChangeUiManager)); });
 		Engine.RegisterScene("weapon_ui", () => Root("WeaponChangeUI", typeof(WeaponChangeUiManager)));
@@ -31,12 +32,32 @@ public static class Scenes
 		Engine.RegisterScene("Ranking_UI_Tutorial", () => Root("Ranking_UI_Tutorial", typeof(RankingUITutorialManager)));
 	}
 
-	// _GameManager: the run controller first (its Awake clears the pools that DHCreatePoolManager's Awake fills).
-	static void Game(Type controller)
+	// Each popup under UI_common_pop_up, closed, with the popupType that its screens test.
+	static readonly Dictionary<string, PopupDelegate.type> Popups = new Dictionary<string, PopupDelegate.type>
 	{
-		Root("PoolManager", typeof(PoolManager));
-		Root("_GameManager", controller, typeof(GuiManager), typeof(DistanceManager), typeof(GamePatternManager),
-			typeof(DHParallaxManager), typeof(DHCameraShake), typeof(DHCreatePoolManager));
+		{ "popupBuyCharacter", PopupDelegate.type.BuyCharacter }, { "popupBuyWeapon", PopupDelegate.type.BuyWeapon },
+		{ "popupCharacterUpgrade", PopupDelegate.type.UpgradeCharacter }, { "popupWeaponUpgrade", PopupDelegate.type.UpgradeWeapon },
+		{ "popupWeaponMaxUpgrade", PopupDelegate.type.MaxWeaponUI }, { "popupBoxOpen", PopupDelegate.type.BoxOpen },
+		{ "popupNotEnough", PopupDelegate.type.NotEnough }, { "popupBuyInfo", PopupDelegate.type.BuyInfo },
+		{ "popupKakaoErrorMessage", PopupDelegate.type.KakaoErrorMessage }, { "popupNotice", PopupDelegate.type.Notice },
+		{ "popupFullNotice", PopupDelegate.type.NoticeFull }, { "popupReward", PopupDelegate.type.PopupReward },
+		{ "popupBanner", PopupDelegate.type.Notice }, { "popupGift", PopupDelegate.type.Gift },
+		{ "popupCommonOk", PopupDelegate.type.CommonOK }, { "popupCommonOkCancel", PopupDelegate.type.CommonOkCanel },
+		{ "popupCommonOkCancel_Quit", PopupDelegate.type.CommonOkCanel }, { "popupRevive", PopupDelegate.type.ReceiveUI },
+		{ "popupReceiveMessage", PopupDelegate.type.ReceiveMessage },
+	};
+
+	// A closed child panel of `owner` set into its serialized field `field`, with its popupType when it is a popup.
+	public static Component Child(Component owner, string field, PopupDelegate.type popupType = PopupDelegate.type.None)
+	{
+		System.Reflection.FieldInfo f = owner.GetType().GetField(field);
+		GameObject go = new GameObject(field);
+		go.transform.parent = owner.transform;
+		go.SetActive(false);
+		Component c = go.AddComponent(f.FieldType);
+		if (c is PopupDelegate) ((PopupDelegate)c).popupType = popupType;
+		f.SetValue(owner, c);
+		return c;
 	}
 
 	public static GameObject Root(string name, params Type[] scripts)
