@@ -6,5 +6,54 @@ public static partial class Scenes
 {
 	static void RankingExtras(GameObject rankingUI)
 	{
+		RankingManager rm = rankingUI.GetComponent<RankingManager>();
+		// The prize draw stays on; its intro and main panels open and close. Three boxes and three prizes; its
+		// Animation plays the clips pickAnimation and pickAnimationTouch, whose events run the draw.
+		PickUI pick = (PickUI)Child(rm, "pickUI", PopupDelegate.type.PickUI);
+		pick.gameObject.AddComponent<Animation>();
+		pick.itemSpriteList = Parts<UISprite>(pick, "itemSprite", 3);
+		pick.itemLabelList = Parts<UILabel>(pick, "itemLabel", 3);
+		pick.boxList = Parts<UIButton>(pick, "box", 3);
+		pick.boxBgList = Parts<UISprite>(pick, "boxBg", 3);
+		pick.gameObject.SetActive(true);
+		// Invite, options and inbox are open in the scene; RankingManager closes them once it has hooked them up.
+		Child(rm, "inviteManager", PopupDelegate.type.InviteUI).gameObject.SetActive(true);
+		Child(rm, "optionUI", PopupDelegate.type.OptionUI).gameObject.SetActive(true);
+		ReceiveManager inbox = (ReceiveManager)Child(rm, "receiveManager", PopupDelegate.type.ReceiveUI);
+		inbox.receiveData = Asset("receiveData", inbox, typeof(ReceiveListData));
+		inbox.gameObject.SetActive(true);
+	}
+
+	// Scene Summon: the summoner popup, closed, with a label and a star for each of the five grades.
+	static void SummonPopupParts(SummonManager summon)
+	{
+		SummonPopup popup = (SummonPopup)Child(summon, "summonPopup");
+		popup.localization_GradeList = Parts<UILabel>(popup, "localization_Grade", 5);
+		popup.ImgGrade = Parts<UISprite>(popup, "ImgGrade", 5);
+	}
+
+	// `n` children of `owner`, each carrying a T.
+	static T[] Parts<T>(Component owner, string name, int n) where T : Component
+	{
+		T[] parts = new T[n];
+		for (int i = 0; i < n; i++)
+		{
+			GameObject go = new GameObject(name + i);
+			go.transform.parent = owner.transform;
+			parts[i] = go.AddComponent<T>();
+		}
+		return parts;
+	}
+
+	// A prefab asset with its scripts: kept under an inactive holder so that only its clones run.
+	static GameObject Asset(string name, Component owner, params Type[] scripts)
+	{
+		GameObject holder = new GameObject(name + "Prefab");
+		holder.transform.parent = owner.transform;
+		holder.SetActive(false);
+		GameObject go = new GameObject(name);
+		go.transform.parent = holder.transform;
+		foreach (Type t in scripts) go.AddComponent(t);
+		return go;
 	}
 }

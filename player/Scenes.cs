@@ -14,22 +14,35 @@ public static partial class Scenes
 		{
 			Root("Managers", typeof(UserDataManager), typeof(ConnectDataManager), typeof(KakaoManager), typeof(AudioManager),
 				typeof(LanguageManager), typeof(GameBalanceManager), typeof(PaymentManager), typeof(TstorePaymentManager));
-			PopupManager pm = Root("UI_common_pop_up", typeof(PopupManager), typeof(UICamera)).GetComponent<PopupManager>();
+			PopupManager pm = Root("UI_common_pop_up", typeof(PopupManager), typeof(UICamera), typeof(UIRoot)).GetComponent<PopupManager>();
 			foreach (var p in Popups) Child(pm, p.Key, p.Value);
 			Root("ManagerInitializeManager", typeof(ManagerInitializeManager));
 		});
 		Engine.RegisterScene("GameIntro", () => Root("GameIntroManager", typeof(GameIntroManager)));
-		Engine.RegisterScene("MainTitle", () => Root("MainTitleUIManager", typeof(MainTitleUIManager), typeof(WebViewForGameHub)));
+		Engine.RegisterScene("MainTitle", () =>
+		{
+			// The loading text lies on the loading panel: hiding the panel hides it.
+			MainTitleUIManager title = Root("MainTitleUIManager", typeof(MainTitleUIManager), typeof(WebViewForGameHub)).GetComponent<MainTitleUIManager>();
+			title.loadingPanel = new GameObject("loadingPanel");
+			title.loadingPanel.transform.parent = title.transform;
+			GameObject text = new GameObject("loadingText");
+			text.transform.parent = title.loadingPanel.transform;
+			title.loadingText = text.AddComponent<UILabel>();
+			// The attendance board: closed, a day item with its labels for each of the week's days (with them the
+			// loading text is not the scene's only label, which the placeholders would hand every label field).
+			AttendanceUI attendance = (AttendanceUI)Child(title, "attendanceUI");
+			attendance.attendanceDayItemList = Parts<AttendanceDayItem>(attendance, "attendanceDayItem", 7);
+			foreach (AttendanceDayItem day in attendance.attendanceDayItemList)
+			{
+				day.dayLabel = Parts<UILabel>(day, "dayLabel", 1)[0];
+				day.countLabel = Parts<UILabel>(day, "countLabel", 1)[0];
+			}
+		});
 		Engine.RegisterScene("Loading", () => Root("_LoadingGameMainManager", typeof(LoadingGameMain)));
 		Engine.RegisterScene("MainGame", () => Game(typeof(GameManager)));
 		Engine.RegisterScene("HardGame", () => Game(typeof(GameManager)));
 		Engine.RegisterScene("GameTutorial", () => Game(typeof(GameTutorialManager)));
-		Engine.RegisterScene("Ranking", Ranking);
-		Engine.RegisterScene("Shop", () => Root("Shop_UI", typeof(ShopMainManager)));
-		Engine.RegisterScene("Character_ui", () => { Root("CharacterCardUI"); Root("CharacterChangeUI", typeof(CharacterChangeUiManager)); });
-		Engine.RegisterScene("weapon_ui", () => Root("WeaponChangeUI", typeof(WeaponChangeUiManager)));
-		Engine.RegisterScene("Summon", () => Root("SummonUI", typeof(SummonManager)));
-		Engine.RegisterScene("Ranking_UI_Tutorial", () => Root("Ranking_UI_Tutorial", typeof(RankingUITutorialManager)));
+		LobbyScenes();
 	}
 
 	// Each popup under UI_common_pop_up, closed, with the popupType that its screens test.

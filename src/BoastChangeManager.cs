@@ -312,6 +312,7 @@ public class BoastChangeManager : PopupDelegate {
 			if (popupCommon.commonType == PopupCommonOkCancel.CommonType.Boast){				
 				Managers.Popup.ShowLoading(true);	
 				obj.gameObject.SetActive(false);
+				Managers.KaKao.ActionSendMessage(friendId);
 			}
 		}
 		

@@ -748,7 +748,7 @@ public class Boss4EnemyObject : BossEnemyObject
 		}
 		else
 		{
-			attackPattern = 1;
+			attackPattern = 0;
 		}
 
 		_isMoving = false;

@@ -453,6 +453,12 @@ public class ConnectDataManager : ConnectDelegate {
         this.StartCoroutine(this.ds.OpenAllMessage());
     }
 
+    public void PostMessage(string mode, string str) {
+        this.ds.ChangeMsgHeaderSyncTime = this.CurrentSyncTime;
+
+        this.StartCoroutine(this.ds.PostMessage(mode, str));
+    }
+
     public void GetTimeAndMessageCount() {
         this.ds.ChangeMsgHeaderSyncTime = this.CurrentSyncTime;
 

@@ -1529,6 +1529,38 @@ public class DataStream
 		}
 	}
 	
+	// A gift to a friend (mode SendMessage) or blocking/unblocking a friend's gifts (mode BlockMessage): answered as OpenMessage.
+	public IEnumerator PostMessage(string sendMode, string _body)
+	{
+		string header = JsonMapper.ToJson(msgHeader);
+		string check = getParameterCheckSum(header + _body);
+		
+		yield return null;
+		
+		WWWForm form = new WWWForm();
+		form.AddField("mode", sendMode);
+		form.AddField("head", header);
+		form.AddField("body", _body);
+		form.AddField("check", check);
+		
+		WWW www = new WWW(URL_GETMESSAGE_DATA, form);
+		
+		yield return www;
+		
+		if(www.error != null && !www.error.Equals(string.Empty))
+		{
+			if(_dataStreamManagerErrorDelegate != null)
+				_dataStreamManagerErrorDelegate(sendMode, 1133);
+		}
+		else if(JSON.Parse(www.text)["result"].AsBool)
+		{
+			if(_dataStreamManagerDelegate != null)
+				_dataStreamManagerDelegate(sendMode, 401);
+		}
+		else if(_dataStreamManagerErrorDelegate != null)
+			_dataStreamManagerErrorDelegate(sendMode, 431);
+	}
+	
 	public IEnumerator GetTimeAndMessageCount()
 	{
 		msgResult = string.Empty;

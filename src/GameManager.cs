@@ -64,6 +64,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 	public GameObject AutoFireOffButton;
 
 	public ProvocationUI provocationUI;
+	public BoastChangeManager boastChangeManager;
 	public CharacterSpecialAbilityUI characterSpecialAbilityUI;
 	public UIButton rankingChanageCloseButton;
 	public UIPanel gameUI;
@@ -283,12 +284,12 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 		if(Managers.UserData != null) {
 			characterNum = Managers.UserData.CurrentCharacter;
 			characterLevel = Managers.UserData.CharacterLevelList[characterNum];
+			summoner = Managers.UserData.UserInfor.Summoner;
 			CharacterMaxHealth = Managers.UserData.CheckHealth(Managers.UserData.CurrentCharacter)*(100+summoner.HpPercent)/100f;
 			weaponNum = Managers.UserData.CurrentWeapon;
 			weaponLevel = Managers.UserData.WeaponLevelList[weaponNum];
 			currentWeaponDamage = Managers.UserData.CheckDamage(weaponNum);
 
-			summoner = Managers.UserData.UserInfor.Summoner;
 			characterItemBuff = Managers.UserData.CheckItemBuff(Managers.UserData.CurrentCharacter);
 			luckyboxNum = Managers.UserData.LuckyBox;
 			currentShopItem = Managers.UserData.CurrentShopItem;
@@ -516,7 +517,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 			amount = 2;
 		} else if(_coinIndex == 3) {
 			amount = 1;
-		} else if(_coinIndex == 3) {
+		} else if(_coinIndex == 4) {
 			amount = 10;
 		} 
 
@@ -1728,7 +1729,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 			float currentSpeed = 0;
 			distanceManager.Speed = currentSpeed;
 			float t = 0;
-			while(currentSpeed < gameSpeed && gameState == GameState.Revive) {
+			while(currentSpeed < gameSpeed && gameState == GameState.Playing) {
 				currentSpeed += 0.1f;
 				t = 0;
 				while(t < 0.1f) {
@@ -2022,6 +2023,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 	{
 		if(type == eKakaoActionType.WorldRankingUpdateResult) {
 			// 친구 랭킹, 세계 랭킹을 가지고 옴.
+			beforeRank = GetRank();
 			if(KakaoMyInfo.Instance.myInfo.facebook_id.Length > 0 ) {
 				Managers.KaKao.ActionFriendsRankingData();
 			} else if(KakaoMyInfo.Instance.myInfo.hub_id.Length > 0) {
@@ -2109,7 +2111,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 	/// </summary>
 	protected override void DataStreamManagerErrorEventMethod(string sendMode, int state)
 	{
-		if((sendMode == "SaveUserData" || sendMode == "SaveUserDataGameResult") && (gameState == GameState.Revive ||  gameState == GameState.BossTimeDie)) {	//새로운 Revive방식
+		if((sendMode == "SaveUserData" || sendMode == "SaveUserDataGameResult") && (gameState == GameState.ReviveReady ||  gameState == GameState.BossTimeDie)) {	//새로운 Revive방식
 			Managers.Popup.ShowPopupCommonOkCancel(PopupCommonOkCancel.CommonType.ReviveRetryNetwork);
 		} else if((sendMode == "SaveUserData" || sendMode == "SaveUserDataGameResult")) {	//100% fail
 			Managers.UserData.UserInfor = historyUserInfo;
@@ -2221,6 +2223,8 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 	private void OnClickResultBoastButton()
 	{
 		if(Managers.Audio != null)	Managers.Audio.PlayFXSound(AudioManager.FX_SOUND.FX_BUTTONDOWN, false);
+		boastChangeManager.gameObject.SetActive(true);
+		boastChangeManager.SetBoastUI(beforeRank);
 	}
 
 	private void OnClickResultReplayButton()

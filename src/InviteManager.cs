@@ -305,6 +305,7 @@ public class InviteManager : PopupDelegate
 	
 	void SetRewardData()
 	{
+		syncReciveData();
 		for(int i = 0; i < inviteRewardList.Count; i++)
 		{
 			if(inviteRewardList[i].IsInitailize)
@@ -319,7 +320,7 @@ public class InviteManager : PopupDelegate
 						{
 							Coin += inviteRewardList[i].RewardGold;
 						}
-						else if(inviteRewardList[i].RewardWeapon > 0)
+						else if(inviteRewardList[i].RewardWeapon > 0 && Managers.UserData.UserInfor.WeaponList[inviteRewardList[i].RewardWeapon] == 0)
 						{
 							if(Managers.UserData != null)
 							{
@@ -329,6 +330,10 @@ public class InviteManager : PopupDelegate
 								newInfo.WeaponList = weaponTable;
 								Managers.UserData.UserInfor = newInfo;
 							}
+						}
+						else if(inviteRewardList[i].RewardCharacter > 0 && Managers.UserData.UserInfor.CharacterList[inviteRewardList[i].RewardCharacter] == 0)
+						{
+							Managers.UserData.SetOpenCharacter(inviteRewardList[i].RewardCharacter);
 						}
 						else if(inviteRewardList[i].RewardJewel > 0)
 						{

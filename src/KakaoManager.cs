@@ -160,6 +160,7 @@ public class KakaoManager : KaKaoManagerDelegate {
 		}
 
 		KakaoMyInfo.Instance.setFacebook(result.Text);
+		KakaoLeaderBoard.Instance.setGameMe(result.Text);
   
         if (this.rn != null) {
 		    this.rn.Invoke(eKakaoActionType.LoadGameMe, result.Text);
@@ -208,6 +209,7 @@ public class KakaoManager : KaKaoManagerDelegate {
 			return;
 		}
 		KakaoMyInfo.Instance.myInfo.facebook_Friends = result.Text;
+		KakaoLeaderBoard.Instance.setGameFriends(result.Text);
 		this.rn.Invoke(eKakaoActionType.LoadGameFriends, result.Text);
 	}
 	#endregion
@@ -403,6 +405,14 @@ public class KakaoManager : KaKaoManagerDelegate {
 			this.rn.Invoke(eKakaoActionType.GetInviteCount, response);
 		} else {
 		}
+	}
+	#endregion
+
+	#region SendMessage
+	public void ActionSendMessage(string userId) {
+		currentState = eKakaoActionType.SendMessage;
+		sendMessageUserId = userId;
+		FB.AppRequest(sendMessageString, new string[] { userId }, null, null, null, "{}", "", result => this.rn.Invoke(eKakaoActionType.SendMessage, result.Text));
 	}
 	#endregion
 

@@ -182,7 +182,7 @@ public class MainCharacter : MonoBehaviour
 	public float WeaponDelay
 	{
 		get { return weaponDelay; }
-		set { weaponDelay = value; }
+		set { weaponDelay = value; bulletDelayTime = value; }
 	}
 	private float bulletSpeed = 3f;
 	public float BulletSpeed
@@ -1333,7 +1333,7 @@ if(!_animation.IsPlaying("jump1done"))
 		Vector3 gameendPosition = new Vector3(0.2f,thisTransform.position.y,thisTransform.position.z);
 		yield return null;
 		bool isMoveDone = false;
-		while(isMoveDone)
+		while(!isMoveDone)
 		{
 			thisTransform.position = Vector3.Lerp(thisTransform.position,endPosition,Time.deltaTime * _moveSpeed);
 			if(thisTransform.position.x > gameendPosition.x)

@@ -74,6 +74,7 @@ public class MainTitleUIManager : PopupDelegate
 	// Use this for initialization
 	void Awake()
 	{
+		_webViewForGameHub = GetComponent<WebViewForGameHub>();
 		playButton.SetActive( false );
 		connectButton.SetActive( false );
 		

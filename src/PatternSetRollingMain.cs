@@ -759,7 +759,7 @@ public class PatternSetRollingMain : PatternSetRelationRolling
 
 		_poolDropObjectObjectList.Clear();
 
-		for(int i = 0; i < _rollingEffectObjectList.Count; i++)
+		for(int i = _rollingEffectObjectList.Count - 1; i >= 0; i--)
 		{
 			RollingEffectObject dropObject = _rollingEffectObjectList[i];
 			dropObject.DestroyEffectObject(RollingEffectObject.eDestroyType.None);
@@ -767,7 +767,7 @@ public class PatternSetRollingMain : PatternSetRelationRolling
 
 		_rollingEffectObjectList.Clear();
 
-		for(int i = 0; i < _meteorBulletObjectList.Count; i++)
+		for(int i = _meteorBulletObjectList.Count - 1; i >= 0; i--)
 		{
 			MeteorBulletObject meteorBullet = _meteorBulletObjectList[i];
 			meteorBullet.DestroySpriteObject(SYScoreTextMesh.eDestroyType.None);
@@ -776,7 +776,7 @@ public class PatternSetRollingMain : PatternSetRelationRolling
 		_meteorBulletObjectList.Clear();
 
 
-		for(int i = 0; i < _scoreTextMeshList.Count; i++)
+		for(int i = _scoreTextMeshList.Count - 1; i >= 0; i--)
 		{
 			SYScoreTextMesh scoreTextMesh = _scoreTextMeshList[i];
 			scoreTextMesh.DestroyEffectObject(SYScoreTextMesh.eDestroyType.None);

@@ -254,21 +254,21 @@ public class PatternSetRollingTutorialMain : PatternSetRelationRolling {
         _poolDropObjectObjectList.Clear();
         
         
-        for(int i=0;i<_rollingEffectObjectList.Count;i++)
+        for(int i=_rollingEffectObjectList.Count-1;i>=0;i--)
         {
             RollingEffectObject effect = _rollingEffectObjectList[i];
             effect.DestroyEffectObject(0);
         }
         _rollingEffectObjectList.Clear();
         
-        for(int i=0;i<_meteorBulletObjectList.Count;i++)
+        for(int i=_meteorBulletObjectList.Count-1;i>=0;i--)
         {
             MeteorBulletObject meteor = _meteorBulletObjectList[i];
             meteor.DestroySpriteObject(0);
         }
         _meteorBulletObjectList.Clear();
         
-        for(int i=0;i<_scoreTextMeshList.Count;i++)
+        for(int i=_scoreTextMeshList.Count-1;i>=0;i--)
         {
             SYScoreTextMesh score = _scoreTextMeshList[i];
             score.DestroyEffectObject(0);

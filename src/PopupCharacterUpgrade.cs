@@ -195,12 +195,12 @@ public class PopupCharacterUpgrade : PopupDelegate
 
     protected override void DataStreamManagerErrorEventMethod(string sendMode, int state)
     {
-        int upgradePrice = Managers.UserData.CheckUpgradePrice(CharacterNum);
-        Managers.UserData.Coin += upgradePrice;
-
         int[] levelList = Managers.UserData.CharacterLevelList;
         levelList[CharacterNum] -= 1;
         Managers.UserData.CharacterLevelList = levelList;
+
+        int upgradePrice = Managers.UserData.CheckUpgradePrice(CharacterNum);
+        Managers.UserData.Coin += upgradePrice;
 
         Managers.Popup.ShowPopupCommonOk(PopupCommonOk.CommonType.DataNetworkError);
     }

@@ -86,7 +86,7 @@ public class PopupManager : PopupDelegate
 			onNotEnoughJewelDelegate();
 	}
 	
-	protected virtual void OnNotEnoughBox ()
+	protected override void OnNotEnoughBox ()
 	{
 		if (onNotEnoughBoxDelegate != null)
 			onNotEnoughBoxDelegate();
@@ -227,7 +227,7 @@ public class PopupManager : PopupDelegate
 	{
 		popupWeaponMaxUpgrade.gameObject.SetActive(true);
 		
-		setPopUpDelegate(popupWeaponUpgrade);
+		setPopUpDelegate(popupWeaponMaxUpgrade);
 	
 		popupWeaponMaxUpgrade.SetDisplay_SpecialWeapon();
 	}

@@ -270,7 +270,7 @@ public class RankingListManager : PopupDelegate
 
             notLoginFacebook.SetActive(false);
 
-            if (KakaoMyInfo.Instance.myInfo.facebook_id.Length > 0)
+            if (KakaoMyInfo.Instance.myInfo.facebook_id.Length > 0 || KakaoMyInfo.Instance.myInfo.hub_id.Length > 0)
             {
                 dragCameraWorld.gameObject.SetActive(true);
                 notLoginFacebook.SetActive(false);
@@ -755,6 +755,10 @@ public class RankingListManager : PopupDelegate
                 Managers.Popup.ShowLoading(false);
             }
         }
+        else if (sendMode == "SendMessage" || sendMode == "BlockMessage")
+        {
+            Managers.Popup.ShowLoading(false);
+        }
     }
 
     protected override void DataStreamManagerErrorEventMethod(string sendMode, int state)
@@ -1015,16 +1019,30 @@ public class RankingListManager : PopupDelegate
     {
         Managers.Popup.ShowLoading(true);
         _rankData = _obj.GetComponent<RankingListData>();
+        PostMessage("BlockMessage", "block", 0);
     }
 
     private void MessageReceiveOn()
     {
         Managers.Popup.ShowLoading(true);
+        PostMessage("BlockMessage", "block", 1);
     }
 
     private void SendMessage()
     {
         Managers.Popup.ShowLoading(true);
+        PostMessage("SendMessage", "item_type", 5, "item_index", 0, "item_count", 1, "msg_img", string.Empty,
+            "msg_title", KakaoMyInfo.Instance.myInfo.facebookNickname, "msg_body", KakaoManager.sendMessageString); // a gift: one ticket
+    }
+
+    // To the player of the row: mode on message.php with the body {"to": row's user_id, key, value, ...}; the answer turns the overlay off.
+    private void PostMessage(string mode, params object[] keyValues)
+    {
+        Dictionary<string, object> body = new Dictionary<string, object>();
+        body.Add("to", _rankData.User_id);
+        for (int i = 0; i < keyValues.Length; i += 2) body.Add((string)keyValues[i], keyValues[i + 1]);
+        setConnectDelegate(Managers.ConnectData);
+        Managers.ConnectData.PostMessage(mode, LitJson.JsonMapper.ToJson(body));
     }
 
     protected override void OnOk(PopupDelegate obj)

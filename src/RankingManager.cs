@@ -959,7 +959,7 @@ public class RankingManager : PopupDelegate
             }
             else
             {
-
+                shopMainManager.OnConnectBuyBox(buyInfo.Item, buyInfo.Price, buyInfo.Index);
             }
             buyInfo.gameObject.SetActive(false);
         }

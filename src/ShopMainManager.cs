@@ -38,6 +38,9 @@ public class ShopMainManager : PopupDelegate {
 	private string[] coinBonusList  = LoadingWindows.NextE(new int[]{0, 2500, 10000, 40500, 90000, 150000}, Constants.DefalutAppName);	//* localization_CoinBonusLabelList
 	private string[] coinPriceList  = LoadingWindows.NextE(new int[]{10, 50, 100, 270, 450, 600}, Constants.DefalutAppName);
 	
+	private string[] boxBaseList  = LoadingWindows.NextE(new int[]{1, 5, 10, 30, 50, 100}, Constants.DefalutAppName);	// boxes: draw tickets
+	private string[] boxPriceList  = LoadingWindows.NextE(new int[]{5, 25, 50, 150, 250, 500}, Constants.DefalutAppName);
+	
 	public UILabel[] jewelBaseLabelList;
 	public UILabel[] jewelBonusLabelList;
 	public UILabel[] jewelPriceLabelList;
@@ -279,6 +282,33 @@ public class ShopMainManager : PopupDelegate {
 		
 		ShopCoinManager shopMgr1 = shopRootList[1].GetComponent<ShopCoinManager>();
 		shopMgr1.OnPurchaseCoin += OnPurchaseCoin;
+		
+		shopRootList[2].GetComponent<ShopBoxManager>().OnPurchaseBox += OnPurchaseBox;
+	}
+	
+	void OnPurchaseBox(int _index){
+		int price = LoadingWindows.NextDintArray(boxPriceList, Constants.DefalutAppName)[_index];
+		if(Jewel >= price){
+			popupManager.ShowPopupBuyInfoBox(LoadingWindows.NextDintArray(boxBaseList, Constants.DefalutAppName)[_index], price, _index);
+		}
+		else if(onNotEnoughJewelDelegate != null){
+			onNotEnoughJewelDelegate();
+		}
+	}
+	
+	public void OnConnectBuyBox(int _item, int _price, int _index){
+		Ticket += _item;
+		Jewel -= _price;
+		
+		HistoryItem = _item;
+		HistoryPrice = _price;
+		
+		syncSendCharacterData();
+		syncReciveData();
+		
+		setConnectDelegate(Managers.ConnectData);
+		Managers.ConnectData.setUserData(string.Format("ShopBuyBox_{0}_{1}_{2}", _index.ToString(), _item.ToString(), _price.ToString()));
+		Managers.ConnectData.SendLog("ShopBuyBox", _index.ToString(), _item.ToString(), _price.ToString());
 	}
 	
 	void OnPurchaseJewel(int _index){
@@ -488,7 +518,7 @@ public class ShopMainManager : PopupDelegate {
 				refreshTotal();	
 				if(onRefreshDelegate != null) onRefreshDelegate();
 			}
-			else if(typeNum == 1){
+			else if(typeNum == 1 || typeNum == 2){
 				refreshTotal();
 				if(onRefreshDelegate != null) onRefreshDelegate();
 			}
@@ -513,6 +543,7 @@ public class ShopMainManager : PopupDelegate {
 				syncReciveData();
 			}
 			else if(typeNum == 2){
+				Ticket -= HistoryItem;
 				Jewel += HistoryPrice;
 				
 				syncSendCharacterData();

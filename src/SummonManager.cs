@@ -61,7 +61,6 @@ public class SummonManager : PopupDelegate
 
 	void Awake()
 	{
-		Managers.UserData.SetDeleteSummoner(this.maxSummonIndex + 1);
 		this.uiCamera.SetActive (false);
 
 		if(GameObject.Find("Ranking_UI") != null)

@@ -207,7 +207,7 @@ public class TrapExplosionPatternObject : TrapBasePatternObject
 		}
 
 		int trapIndex = 4000;
-		if(_trapObjectType == TrapObjectType.Trap_None)
+		if(_trapObjectType == TrapObjectType.Trap_0)
 		{
 			trapIndex = 4101;
 		}
@@ -258,7 +258,7 @@ public class TrapExplosionPatternObject : TrapBasePatternObject
 		// 파괴되었다
 		int trapIndex = 0;
 
-		if(_trapObjectType == TrapObjectType.Trap_None)
+		if(_trapObjectType == TrapObjectType.Trap_0)
 		{
 			trapIndex = 101;
 		}

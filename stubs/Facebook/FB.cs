@@ -35,7 +35,7 @@ public static class FB
 			Answer(callback, Json.Serialize(new Dictionary<string, object> {
 				{ "id", UserId() }, { "name", UserName() }, { "user_id", UserId() }, { "nickname", UserName() } }), null);
 		else if (query.Contains("friends") || query.Contains("scores"))
-			Answer(callback, "{\"data\":[]}", null);
+			Answer(callback, Friends(), null);
 		else
 			Answer(callback, null, "Unsupported query: " + query);
 	}
@@ -44,7 +44,23 @@ public static class FB
 	{
 		requestCount++;
 		Answer(callback, Json.Serialize(new Dictionary<string, object> {
-			{ "request", UserId() + "_" + requestCount }, { "to", to != null ? to : new string[0] } }), null);
+			{ "request", UserId() + "_" + requestCount }, { "to", to != null ? to : Picked() } }), null);
+	}
+
+	// The player's friends who play, each as {"user":{"id"}}: the ids in FB_FRIENDS (comma-separated), none by default.
+	static string Friends()
+	{
+		List<object> data = new List<object>();
+		foreach (string id in (Environment.GetEnvironmentVariable("FB_FRIENDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+			data.Add(new Dictionary<string, object> { { "user", new Dictionary<string, object> { { "id", id.Trim() } } } });
+		return Json.Serialize(new Dictionary<string, object> { { "data", data } });
+	}
+
+	// With no `to`, the SDK's dialog lets the player pick friends: the ids in FB_INVITE_TO (comma-separated) stand in.
+	private static string[] Picked()
+	{
+		string ids = Environment.GetEnvironmentVariable("FB_INVITE_TO");
+		return string.IsNullOrEmpty(ids) ? new string[0] : ids.Split(',');
 	}
 
 	private static void Answer(FacebookDelegate callback, string text, string error)

@@ -90,11 +90,15 @@ namespace GameServer
 			}
 			catch (Exception e) { reply = (500, Fail("SERVER_ERROR " + e.Message)); }
 			byte[] bytes = Encoding.UTF8.GetBytes(reply.text);
-			ctx.Response.StatusCode = reply.status;
-			ctx.Response.ContentType = type + "; charset=utf-8";
-			ctx.Response.ContentLength64 = bytes.Length;
-			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			ctx.Response.Close();
+			try
+			{
+				ctx.Response.StatusCode = reply.status;
+				ctx.Response.ContentType = type + "; charset=utf-8";
+				ctx.Response.ContentLength64 = bytes.Length;
+				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				ctx.Response.Close();
+			}
+			catch (Exception) { }   // the listener stopped, or the client left, while answering
 		}
 
 		// Posts with mode/head/body[/extend]/check, answered in DataStream.ClsReturn's shape.
@@ -122,13 +126,15 @@ namespace GameServer
 						return (200, Ok(body));
 					case "ReadUserData":        // DataStream.getUserData (ConnectDataManager.getUserData); body {"FacebookNick","HubNick"}
 						if (p == null || p.UserData == null) return (200, Fail("USER_NOT_FOUND"));
-						return (200, Cls(true, "", Stamp(p.UserData, now), Extend(), true));
+						return (200, Cls(true, "", Stamp(p.UserData, now), Extend(p, now), true));
 					case "SaveUserData":        // DataStream.putUserData from ConnectDataManager.setUserData
 					case "SaveUserDataTutorial": // ... from setUserDataTutorial
 					case "SaveUserDataGameResult": // ... from setUserDataGameResult; its reply carries the extend
-						store.Get(id, true).UserData = body;
+						p = store.Get(id, true);
+						p.UserData = body;
+						if (Str(Doc(extend), "attendanceComplete") == "Y" && p.AttendanceDate != Day(now)) { p.AttendanceDays++; p.AttendanceDate = Day(now); }  // AttendanceUI's claim
 						Changed();
-						return (200, Ok("", mode == "SaveUserDataGameResult" ? Extend() : ""));
+						return (200, Ok("", mode == "SaveUserDataGameResult" ? Extend(p, now) : ""));
 					case "DeleteUserData":      // DataStream.SetDeleteUserData
 						store.Players.Remove(id);
 						store.Scores.Remove(id);
@@ -180,16 +186,24 @@ namespace GameServer
 						var live = Live(p, now);
 						double reset = Reset(now);
 						return (200, Ok(Ser(new { count_new = live.Count(m => m.is_new), count_total = live.Count, current_time = now, reset_time = reset, remained = (int)(reset - now) })));
-					case "SendMessage":         // no DataStream method yet: a gift from the player in head to body {"to","item_type","item_index","item_count","msg_img","msg_title","msg_body"}
+					case "SendMessage":         // DataStream.PostMessage: a gift from the player in head to body {"to","item_type","item_index","item_count","msg_img","msg_title","msg_body"}
 						JsonElement g = Doc(body);
 						int from = store.Get(id, true).Key;
 						Player r = store.Get(Str(g, "to"), true);
+						if (r.Blocked.Contains(id)) return (200, Fail("MESSAGE_BLOCKED"));
 						var msg = new Message { msg_seq = r.NextSeq++, userkey = from, expire = now + MessageLife, is_new = true,
 							item_type = (int)Num(g, "item_type"), item_index = (int)Num(g, "item_index"), item_count = (int)Num(g, "item_count"),
 							msg_img = Str(g, "msg_img"), msg_title = Str(g, "msg_title"), msg_body = Str(g, "msg_body") };
 						r.Messages.Add(msg);
 						Changed();
 						return (200, Ok(Ser(new { msg.msg_seq })));
+					case "BlockMessage":        // DataStream.PostMessage: body {"to","block":1|0}: the player in head stops (1) or resumes (0) taking gifts from "to"
+						JsonElement bm = Doc(body);
+						p = store.Get(id, true);
+						p.Blocked.Remove(Str(bm, "to"));
+						if (Num(bm, "block") != 0) p.Blocked.Add(Str(bm, "to"));
+						Changed();
+						return (200, Ok(""));
 				}
 			}
 			return (400, Fail("UNKNOWN_MODE"));
@@ -280,12 +294,22 @@ namespace GameServer
 
 		string Data(string name) { return File.ReadAllText(Path.Combine(dataDir, name)); }
 
-		// data/user_extend.json, the extend of ReadUserData and SaveUserDataGameResult.
-		string Extend()
+		// data/user_extend.json, the extend of ReadUserData and SaveUserDataGameResult, with the player's attendance:
+		// today's day (from 0, one a claimed day) and shown only while today is not yet claimed.
+		string Extend(Player p, double now)
 		{
 			string path = Path.Combine(dataDir, "user_extend.json");
-			return File.Exists(path) ? File.ReadAllText(path) : "";
+			if (!File.Exists(path)) return "";
+			var o = JsonNode.Parse(File.ReadAllText(path), null, Comments).AsObject();
+			if (o["AttendanceData"] is JsonObject a && a["Items"] is JsonArray items && items.Count > 0)
+			{
+				a["CurrentDay"] = p.AttendanceDays % items.Count;
+				if (p.AttendanceDate == Day(now)) a["IsInitialize"] = false;
+			}
+			return o.ToJsonString(Json);
 		}
+
+		static string Day(double now) { return DateTime.UnixEpoch.AddSeconds(now).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); }
 
 		// The stored JSON with its ServerStamp set to now, which the client compares with its clock.
 		static string Stamp(string json, double now)

@@ -44,7 +44,10 @@ namespace GameServer
 		public int NextSeq { get; set; } = 1;
 		public int Invites { get; set; }
 		public List<int> RewardedEvents { get; set; } = new List<int>();
+		public int AttendanceDays { get; set; }           // days of attendance claimed
+		public string AttendanceDate { get; set; }        // the UTC day of the last claim, yyyy-MM-dd
 		public List<LogEntry> Events { get; set; } = new List<LogEntry>();
+		public List<string> Blocked { get; set; } = new List<string>();   // ids whose gifts the player refuses (BlockMessage)
 	}
 
 	public sealed class Message

@@ -60,4 +60,11 @@ public class InvEquipment : MonoBehaviour
 		slots[slot] = item;
 		return prev;
 	}
+
+	public InvGameItem GetItem(int slot)
+	{
+		InvGameItem item;
+		slots.TryGetValue(slot, out item);
+		return item;
+	}
 }

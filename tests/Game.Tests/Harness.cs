@@ -15,6 +15,7 @@ public class Harness : IDisposable
 	{
 		Directory.CreateDirectory(Dir);
 		Engine.Reset();
+		FB.Logout();   // the sign-in SDK keeps its session across launches: each test starts signed out
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Dir, "prefs.json"));
 		PlayerPrefs.Reload();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
@@ -51,6 +52,7 @@ public class Harness : IDisposable
 	{
 		Engine.Reset();
 		if (Server != null) Server.Dispose();
+		foreach (string setting in new[] { "FB_USER_ID", "FB_USER_NAME", "FB_FRIENDS", "FB_INVITE_TO" }) Environment.SetEnvironmentVariable(setting, null);
 		try { Directory.Delete(Dir, true); } catch (IOException) { }
 	}
 }

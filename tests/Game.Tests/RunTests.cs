@@ -1,0 +1,308 @@
+// Jobs B.9-23: a run in MainGame / HardGame, played through GameManager as the scene table builds it, and the
+// tutorial run's end in GameTutorial. Collisions are sent as the physics engine would send them.
+using System;
+using System.IO;
+using System.Text.Json;
+using SmoothMoves;
+using UnityEngine;
+using Xunit;
+
+public class RunTests : IDisposable
+{
+	const string Id = "9001";
+
+	public RunTests()
+	{
+		Environment.SetEnvironmentVariable("FB_USER_ID", Id);
+		Environment.SetEnvironmentVariable("FB_USER_NAME", "Run Tester");
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("FB_USER_ID", null);
+		Environment.SetEnvironmentVariable("FB_USER_NAME", null);
+	}
+
+	static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+	// From the start: Splash -> MainTitle (signed in, or as a guest) -> the run in `scene`, playing.
+	static GameManager Run(Harness h, bool signedIn = false, string scene = "MainGame", Action beforeRun = null)
+	{
+		PlayerPrefs.SetInt("GameIntro", 1);
+		PlayerPrefs.SetInt("UserInfomation", 1);
+		h.Load("Splash");
+		h.Scene("MainTitle");
+		MainTitleUIManager title = Find<MainTitleUIManager>();
+		if (signedIn) h.Tap("OnClickFacebookLogin");
+		h.Until(() => title.playButton.activeSelf);
+		if (beforeRun != null) beforeRun();
+		if (signedIn || scene != "MainGame")
+		{
+			PlayerPrefs.SetInt("isLoginMode", signedIn ? 1 : 0);
+			Application.LoadLevel(scene);
+		}
+		else h.Tap("OnClickGuestLogin");
+		h.Scene(scene);
+		GameManager gm = Find<GameManager>();
+		h.Until(() => gm.gameState == GameManager.GameState.Playing);
+		Engine.Run(0.2f);
+		return gm;
+	}
+
+	static MainCharacterBody Body { get { return Find<MainCharacterBody>(); } }
+
+	// A hit that takes all the health (or a fall), the death slide to the ground and the end of its clip.
+	static void Die(Harness h, bool hit = true)
+	{
+		MainCharacter mc = Find<MainCharacter>();
+		if (hit) Body.OnDamageUpdate(100000f);
+		h.Until(() => mc.characterState == MainCharacter.CharacterState.DeadGround && mc.transform.position.x > 0.2f);
+		mc.GetBoneAnimation.Stop();
+		h.Until(() => Managers.Popup.popupRevive.gameObject.activeSelf);
+	}
+
+	// Dies, lets the revive go and waits for the result screen.
+	static void GameOver(Harness h, GameManager gm)
+	{
+		Die(h);
+		h.Tap("OnClickClose");
+		h.Until(() => gm.resultUI.gameObject.activeSelf && gm.gameState == GameManager.GameState.GameOver, 30);
+	}
+
+	static string Label(string name) { return Engine.FindAll<UILabel>().Find(l => l.name == name).text; }
+
+	// A bullet from the pool, fired by the fire button, strong enough to break what it hits.
+	static Collider Shoot(Harness h, GameManager gm)
+	{
+		gm.gameObject.SendMessage("FireButtonDown");
+		Engine.Frame();
+		BulletObject b = Engine.FindAll<BulletObject>()[0];
+		b.BulletDamage = 100000f;
+		return b.GetComponent<Collider>();
+	}
+
+	static JsonElement Stored(Harness h)
+	{
+		using (JsonDocument d = JsonDocument.Parse(File.ReadAllText(Path.Combine(h.Dir, "store.json"))))
+			return JsonDocument.Parse(d.RootElement.GetProperty("Players").GetProperty(Id).GetProperty("UserData").GetString()).RootElement.Clone();
+	}
+
+	[Fact]
+	public void GuestRunGoesTheDistanceDrainsHpAndEndsInTheResult()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h);
+			int distance = gm.Distance;
+			float hp = gm.CharacterCurrentHealth;
+			Engine.Run(2);
+			Assert.True(gm.Distance >= distance + 10);
+			Assert.True(gm.CharacterCurrentHealth < hp);
+			GameOver(h, gm);
+			h.Until(() => Label("resultTotalScoreLabel") == (gm.Distance * 50).ToString("#,#"), 10);
+			Assert.Equal(gm.Distance.ToString("#,#") + "m", Label("resultDistanceLabel"));
+		}
+	}
+
+	[Fact]
+	public void JumpAndFireWaitTheWeaponDelay()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h, beforeRun: () => { Managers.Balance.GameManagerInfo.WeaponDelay = 1f; Managers.Balance.GameManagerInfo.BulletSpeed = 0.1f; });
+			Shoot(h, gm);
+			Assert.Single(Engine.FindAll<BulletObject>());
+			Engine.Run(0.6f);
+			gm.gameObject.SendMessage("FireButtonDown");
+			Engine.Frame();
+			Assert.Single(Engine.FindAll<BulletObject>());
+			Engine.Run(0.5f);
+			gm.gameObject.SendMessage("FireButtonDown");
+			Engine.Frame();
+			Assert.Equal(2, Engine.FindAll<BulletObject>().Count);
+
+			MainCharacter mc = Find<MainCharacter>();
+			gm.gameObject.SendMessage("JumpButtonDown");
+			Engine.Frame();
+			Assert.Equal(MainCharacter.CharacterState.Jump1, mc.characterState);
+			gm.gameObject.SendMessage("JumpButtonDown");
+			Assert.Equal(MainCharacter.CharacterState.Jump2, mc.characterState);
+			// No ground under the stand-in's physics: the jump ends in a fall, and the fall in the revive offer.
+			Die(h, false);
+			Assert.Equal(GameManager.GameState.ReviveReady, gm.gameState);
+		}
+	}
+
+	[Fact]
+	public void CoinsOfEachKindPayAndItemsOfEachKindAct()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h);
+			h.Until(() => Engine.FindAll<CoinPatternObject>().Count >= 4, 20);
+			Collider body = Body.GetComponent<Collider>();
+			foreach (CoinPatternObject coin in Engine.FindAll<CoinPatternObject>())
+				if (coin._coinObjectType != CoinBasePatternObject.CoinObjectType.UpgradeStone) coin.gameObject.SendMessage("OnTriggerEnter", body);
+			Assert.Equal(3 + 2 + 1 + 10, gm.Coin);
+
+			MainCharacter mc = Find<MainCharacter>();
+			for (int item = 1; item <= 3; item++) Body.OnItemUpdate(item);
+			Assert.True(mc.skillValue[1] && mc.skillValue[2] && mc.skillValue[3]);
+			Body.OnItemUpdate(4);
+			Assert.Equal(MainCharacter.CharacterState.Booster, mc.characterState);
+			gm.CharacterCurrentHealth = 10f;
+			Body.OnItemUpdate(5);
+			Assert.Equal(10f + Managers.Balance.GameManagerInfo.RecoveryHP_bossReward, gm.CharacterCurrentHealth);
+		}
+	}
+
+	[Fact]
+	public void ThreeFeverItemsStartFeverAndEvent500EndsIt()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h);
+			for (int i = 0; i < 3; i++) Body.OnFeverUpdate(2);
+			Assert.True(gm.IsFerverMode);
+			Assert.Equal(1, gm.Fever2);
+			h.Until(() => Find<FeverCharacter>() != null, 5);
+			h.Until(() => !gm.IsFerverMode, 30);
+			Assert.Null(Find<FeverCharacter>());
+			Assert.True(Find<MainCharacter>().gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ShotTrapsScoreWithComboAndTheirEffectsAreAllCleared()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h);
+			h.Until(() => Engine.FindAll<TrapExplosionPatternObject>().Count == 2 && Camera.main.WorldToScreenPoint(Engine.FindAll<TrapExplosionPatternObject>()[1].transform.position).x < Screen.width, 20);
+			foreach (TrapExplosionPatternObject trap in Engine.FindAll<TrapExplosionPatternObject>())
+			{
+				trap.gameObject.SendMessage("OnTriggerEnter", Shoot(h, gm));
+				Engine.Run(0.5f);
+			}
+			float[] trapScore = Managers.Balance.Score.TrapScore;
+			Assert.Equal(trapScore[0] + trapScore[1] * (1 + Managers.Balance.GameManagerInfo.WeightTrapScore / 100f), gm.Score);
+			Assert.Equal(2, gm.Combo);
+			Assert.Equal(2, Engine.FindAll<SYScoreTextMesh>().Count);
+			Find<GamePatternManager>().DestroyCurrentPatternObjects(0);
+			Assert.Empty(Engine.FindAll<SYScoreTextMesh>());
+			Assert.Empty(Engine.FindAll<RollingEffectObject>());
+		}
+	}
+
+	[Fact]
+	public void BossShotDownPays400()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h);
+			h.Until(() => gm.gameState == GameManager.GameState.BossTime, 60);
+			Boss1EnemyObject boss = Find<Boss1EnemyObject>();
+			BoneAnimation bones = boss.GetComponentInChildren<BoneAnimation>();
+			h.Until(() => bones.IsPlaying("IdleAction") && Camera.main.WorldToScreenPoint(boss.transform.position).x < Screen.width, 20);
+			Engine.Run(3);
+			bones.RaiseColliderTrigger(new ColliderTriggerEvent { triggerType = ColliderTriggerEvent.TRIGGER_TYPE.Enter, otherCollider = Shoot(h, gm) });
+			h.Until(() => gm.KillBoss1 == 1, 5);
+			Assert.Equal(GameManager.GameState.Playing, gm.gameState);
+			Assert.Equal(Managers.Balance.Score.BossScore[0], gm.Score);
+		}
+	}
+
+	[Fact]
+	public void RevivePaidWithJewelsAndAFailedSaveKeepsTheUserData()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h, signedIn: true);
+			Managers.UserData.Jewel = 30;
+			int[] price = Managers.Balance.GameManagerInfo.RevivePriceJewelList;
+			Die(h);
+			h.Tap("OnClickOK");
+			h.Until(() => gm.gameState == GameManager.GameState.Playing, 30);
+			Assert.True(Find<DistanceManager>().Speed < gm.gameSpeed);
+			Assert.Equal(30 - price[0], Managers.UserData.Jewel);
+			Assert.Equal(30 - price[0], Stored(h).GetProperty("Jewel").GetInt32());
+
+			Engine.Run(3);
+			h.Server.Dispose();
+			Die(h);
+			h.Tap("OnClickOK");
+			h.Until(() => Managers.Popup.popupCommonOkCancel.gameObject.activeSelf, 30);
+			Assert.Equal(30 - price[0] - price[1], Managers.UserData.Jewel);
+		}
+	}
+
+	// A signed-in run to its end: the result saved (mode SaveUserDataGameResult), then the rankings updated.
+	static GameManager SignedInGameOver(Harness h)
+	{
+		GameManager gm = Run(h, signedIn: true);
+		Engine.Run(1);
+		GameOver(h, gm);
+		h.Until(() => Managers.UserData.BestRecord > 0 && !Managers.Popup.popupLoading.gameObject.activeSelf, 30);
+		return gm;
+	}
+
+	[Fact]
+	public void SignedInGameOverSavesTheResultAndUpdatesTheRanking()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = SignedInGameOver(h);
+			float total = gm.Distance * 50 + gm.Coin * 20 + gm.Score;
+			Assert.Equal(total, Managers.UserData.BestRecord);
+			Assert.Equal(total, Stored(h).GetProperty("BestRecord").GetSingle());
+			using (JsonDocument d = JsonDocument.Parse(File.ReadAllText(Path.Combine(h.Dir, "store.json"))))
+				Assert.Equal(total, d.RootElement.GetProperty("Scores").GetProperty(Id).GetProperty("best_score").GetSingle());
+		}
+	}
+
+	[Fact]
+	public void NewRecordGiftIsPickedAndSaved()
+	{
+		using (var h = new Harness())
+		{
+			SignedInGameOver(h);
+			h.Until(() => Find<BestScoreManager>() != null, 10);
+			string before = Stored(h).ToString();
+			h.Tap("OnClickGiftBox");
+			h.Until(() => Label("giftText").StartsWith("X "), 10);
+			Assert.NotEqual(before, Stored(h).ToString());
+		}
+	}
+
+	[Fact]
+	public void BragToTheOvertakenFriendIsSent()
+	{
+		using (var h = new Harness())
+		{
+			SignedInGameOver(h);
+			h.Tap("OnClickResultBoastButton");
+			BoastChangeManager boast = Find<BoastChangeManager>();
+			Assert.NotNull(boast);
+			h.Tap("OnClickSendBoast");
+			h.Tap("OnClickOK");
+			h.Until(() => !boast.gameObject.activeSelf && !Managers.Popup.popupLoading.gameObject.activeSelf, 10);
+		}
+	}
+
+	[Fact]
+	public void TutorialRunEndsInTheLobbyWithTheTutorialDone()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h, scene: "GameTutorial");
+			h.Until(() => Engine.FindAll<TutorialCheckpointPatternObject>().Count > 0, 20);
+			Engine.FindAll<TutorialCheckpointPatternObject>()[0].gameObject.SendMessage("OnTriggerEnter", Body.GetComponent<Collider>());
+			Assert.True(gm.tutorialUI.activeSelf);
+			Engine.Run(4);
+			Assert.NotNull(Find<TutorialFunction>());
+			h.Tap("OnClickTutorialComplete");
+			Assert.Equal(1, PlayerPrefs.GetInt("GameUITutorial", 0));
+			h.Scene("Ranking");
+		}
+	}
+}
