@@ -21,6 +21,7 @@ public static partial class Scenes
 		RankingManager rm = ui.GetComponent<RankingManager>();
 		Arr(rm, "charAniList", Constants.MAX_CHARACTER_NUMBER, typeof(SmoothMoves.BoneAnimation), typeof(Animation));
 		Component list = Part(rm, "rankingListManager", true);
+		list.gameObject.AddComponent<WebViewForGameHub>(); // the lobby's hub sign-in page
 		Prefab(list, "android_rankData", typeof(RankingListData)); // the rows that the lists clone
 		Prefab(list, "android_rankWorldData", typeof(RankingListDataWorld));
 		RankingItemShopManager shop = (RankingItemShopManager)Part(rm, "rankingItemShopManager", false, PopupDelegate.type.RankingShopItemUI);

@@ -173,6 +173,7 @@ public class RankingListManager : PopupDelegate
 
     void Awake()
     {
+        _webViewForGameHub = GetComponent<WebViewForGameHub>();
         localization_InfoTitle.text = Managers.Language.GetTextValue("RankingList.InfoTitle");
         localization_InfoTitle2.text = Managers.Language.GetTextValue("RankingList.InfoTitle");
         localization_Info2.text = Managers.Language.GetTextValue("RankingList.Info2");

@@ -143,12 +143,15 @@ namespace UnityEngine
 			}
 		}
 
+		// "Handler" reaches every script that has it; "Type.Handler" only the scripts of that type, as a button's target.
 		public static int Send(string handler)
 		{
-			int count = 0;
+			int count = 0, dot = handler.IndexOf('.');
+			string type = dot < 0 ? null : handler.Substring(0, dot);
+			handler = handler.Substring(dot + 1);
 			foreach (MonoBehaviour b in behaviours.ToArray())
 			{
-				if (b.destroyed || !b.on || !b.go.activeInHierarchy) continue;
+				if (b.destroyed || !b.on || !b.go.activeInHierarchy || (type != null && b.GetType().Name != type)) continue;
 				MethodInfo m = FindMethod(b.GetType(), handler, 0);
 				if (m == null) continue;
 				count++;

@@ -270,7 +270,7 @@ public class RunTests : IDisposable
 			string before = Stored(h).ToString();
 			h.Tap("OnClickGiftBox");
 			h.Until(() => Label("giftText").StartsWith("X "), 10);
-			Assert.NotEqual(before, Stored(h).ToString());
+			h.Until(() => Stored(h).ToString() != before, 10);
 		}
 	}
 
