@@ -26,6 +26,7 @@ namespace GameServer
 		readonly string dataDir, storePath;
 		readonly HttpListener listener = new HttpListener();
 		Store store;
+		bool stopped;
 
 		public int Port { get; }
 
@@ -44,10 +45,13 @@ namespace GameServer
 			new Thread(Loop) { IsBackground = true }.Start();
 		}
 
+		// Once disposed it writes the store no more: a request still being answered must not overwrite what a test or
+		// the next server on the same store path wrote after it.
 		public void Dispose()
 		{
 			if (listener.IsListening) listener.Stop();
 			listener.Close();
+			if (store != null) lock (store) stopped = true;
 		}
 
 		public static int FreePort()
@@ -290,7 +294,7 @@ namespace GameServer
 				m.item_type, m.item_index, m.item_count, m.msg_img, m.msg_title, m.msg_body }) });
 		}
 
-		void Changed() { store.Save(storePath); }
+		void Changed() { if (!stopped) store.Save(storePath); }
 
 		string Data(string name) { return File.ReadAllText(Path.Combine(dataDir, name)); }
 

@@ -121,9 +121,10 @@ namespace UnityEngine
 			if (WWW.pending > 0) System.Threading.Thread.Sleep(1);
 		}
 
+		// As RunUntil: frames while a WWW is pending wait on the network and don't count.
 		public static void Run(float seconds)
 		{
-			for (double t = 0; t < seconds - 1e-6; t += FixedStep) Frame();
+			RunUntil(() => false, seconds);
 		}
 
 		// Frames while a WWW is pending count against 20 s of real time instead of the simulated budget.

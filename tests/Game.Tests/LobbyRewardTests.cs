@@ -30,11 +30,7 @@ public class LobbyRewardTests : IDisposable
 	{
 		PlayerPrefs.SetInt("GameIntro", 1);
 		PlayerPrefs.SetInt("UserInfomation", 1);
-		h.Load("Splash");
-		h.Scene("MainTitle");
-		h.Tap("OnClickFacebookLogin");
-		MainTitleUIManager title = Engine.FindAll<MainTitleUIManager>()[0];
-		h.Until(() => title.playButton.activeSelf);
+		StartTests.SignIn(h);
 		h.Tap("OnClickGoRanking");
 		h.Scene("Ranking");
 		RankingManager rm = Engine.FindAll<RankingManager>()[0];
@@ -88,7 +84,7 @@ public class LobbyRewardTests : IDisposable
 		Send(pick, "Animation_pickAnimationTouchStart");   // clip pickAnimationTouch
 		Send(pick, "Animation_pickAnimationTouchEnd");
 		pick.animation.Stop();
-		h.Until(() => Held(Stored(h), type, index) == Held(before, type, index) + count);
+		h.Until(() => Held(Stored(h), type, index) == Held(before, type, index) + count && !Managers.Popup.popupLoading.activeSelf);   // the answer is in
 		Assert.True(pick.buttonSet.activeSelf);
 	}
 
@@ -121,7 +117,7 @@ public class LobbyRewardTests : IDisposable
 		Environment.SetEnvironmentVariable("FB_INVITE_TO", string.Join(",", Enumerable.Range(from, n)));
 		h.Tap("OnClickInviteFriends");
 		h.Until(() => Num(Stored(h), "InviteNumber") == from + n);
-		h.Until(() => At(Stored(h), "RewardPresentList", tier) == 1);
+		h.Until(() => At(Stored(h), "RewardPresentList", tier) == 1 && !Managers.Popup.popupLoading.activeSelf);
 		return Stored(h);
 	}
 
@@ -292,10 +288,10 @@ public class LobbyRewardTests : IDisposable
 			Engine.Reset();
 			PlayerPrefs.SetInt("GameIntro", 1);
 			h.Load("Splash");
-			h.Scene("MainTitle");
-			h.Tap("OnClickFacebookLogin");
+			h.Scene("MainTitle");   // signed in before: the title signs in by itself
 			foreach (string text in new[] { "Daily 500 coins", "Special 1", "Special 2" }) Ok(h, text);
 			Assert.False(Managers.Popup.popupReward.gameObject.activeSelf);
+			h.Until(() => !Managers.Popup.popupLoading.activeSelf);   // the attendance save is through
 			h.Tap("OnClickGoRanking");
 			h.Scene("Ranking");
 			Engine.Run(3);
@@ -326,9 +322,7 @@ public class LobbyRewardTests : IDisposable
 		Engine.Reset();
 		PlayerPrefs.SetInt("GameIntro", 1);
 		PlayerPrefs.SetInt("UserInfomation", 1);
-		h.Load("Splash");
-		h.Scene("MainTitle");
-		h.Tap("OnClickFacebookLogin");
+		StartTests.SignIn(h);
 		PopupNoticeFullImage notice = Managers.Popup.popupFullNotice;
 		h.Until(() => notice.gameObject.activeSelf && notice.noticeType == PopupNoticeFullImage.NoticeType.EventNotice && !Managers.Popup.popupLoading.activeSelf);
 		Send(notice, "OnClickBanner");
@@ -373,7 +367,7 @@ public class LobbyRewardTests : IDisposable
 			int first = Summon(h, s, "OnClickNormalSummon");
 			Assert.Equal(0, Num(Stored(h), "Coin"));
 			Send(s.summonPopup, "OnClickOk");   // equip it
-			h.Until(() => At(Stored(h), "SummonList", first) == 2);
+			h.Until(() => At(Stored(h), "SummonList", first) == 2 && !Managers.Popup.popupLoading.activeSelf);
 			Assert.Equal(first, Stored(h).GetProperty("Summoner").GetProperty("Index").GetInt32());
 			int second = Summon(h, s, "OnClickPremiumSummon");
 			Assert.Equal(second == first ? 5 : 0, Num(Stored(h), "Jewel"));

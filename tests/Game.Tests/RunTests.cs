@@ -30,11 +30,7 @@ public class RunTests : IDisposable
 	{
 		PlayerPrefs.SetInt("GameIntro", 1);
 		PlayerPrefs.SetInt("UserInfomation", 1);
-		h.Load("Splash");
-		h.Scene("MainTitle");
-		MainTitleUIManager title = Find<MainTitleUIManager>();
-		if (signedIn) h.Tap("OnClickFacebookLogin");
-		h.Until(() => title.playButton.activeSelf);
+		if (signedIn) StartTests.SignIn(h); else StartTests.Title(h);
 		if (beforeRun != null) beforeRun();
 		if (signedIn || scene != "MainGame")
 		{

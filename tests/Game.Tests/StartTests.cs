@@ -30,12 +30,30 @@ public class StartTests
 	}
 
 	// The title of a player who is not signed in, up to its play button (guest) and connect button.
-	static MainTitleUIManager Title(Harness h)
+	internal static MainTitleUIManager Title(Harness h)
 	{
 		h.Load("Splash");
 		h.Scene("MainTitle");
 		MainTitleUIManager title = (MainTitleUIManager)Object.FindObjectOfType(typeof(MainTitleUIManager));
 		h.Until(() => title.playButton.activeSelf && title.connectButton.activeSelf);
+		return title;
+	}
+
+	// From the start to a signed-in title, as a player: the connect button is tapped once the title has settled as a
+	// guest's (a tap before races the title's own start-up requests), and the sign-in and what it saves (attendance)
+	// are through before the next tap. A player signed in at an earlier launch is signed in by the title itself.
+	internal static MainTitleUIManager SignIn(Harness h)
+	{
+		bool before = FB.IsLoggedIn;
+		MainTitleUIManager title = before ? null : Title(h);
+		if (before)
+		{
+			h.Load("Splash");
+			h.Scene("MainTitle");
+			title = (MainTitleUIManager)Object.FindObjectOfType(typeof(MainTitleUIManager));
+		}
+		else h.Tap("OnClickFacebookLogin");
+		h.Until(() => title.playButton.activeSelf && !title.loadingPanel.activeSelf && !Managers.Popup.popupLoading.activeSelf);
 		return title;
 	}
 
