@@ -20,6 +20,7 @@ namespace GameServer
 		const string Seed = "CHECKSUM_SEED_PLACEHOLDER";   // DataStream.PARAMETER_CHECKSUM_SEED
 		const double ClockWindow = 60;                      // DataStream.getTimeCheck accepts +-60 s
 		const double MessageLife = 7 * 86400;
+		public static bool Paid;   // the store's receipt check: billing is unpaid; only code among the tests sets this
 		static readonly JsonSerializerOptions Json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		static readonly JsonDocumentOptions Comments = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip };
 
@@ -162,7 +163,11 @@ namespace GameServer
 						Changed();
 						return (200, Ok(""));
 					case "SaveChargeData":      // DataStream.SendIABValidateReceipt / SendTstoreValidateReceipt: billing is unpaid, no receipt passes
-						return (200, Fail("RECEIPT_INVALID"));
+						if (!Paid) return (200, Fail("RECEIPT_INVALID"));
+						JsonElement receipt = Doc(body);
+						var paid = new Dictionary<string, object> { ["ProductId"] = Str(receipt, "ProductId"), ["ServerStamp"] = now };
+						foreach (string k in new[] { "OrderId", "Txid" }) if (receipt.TryGetProperty(k, out JsonElement v)) paid[k] = v.GetString();
+						return (200, Ok(Ser(paid)));
 					case "GetInviteCount":      // DataStream.GetInviteCount; body = the FB.AppRequest answer {"to":[ids]}
 						JsonElement to = Doc(body);
 						int n = to.ValueKind == JsonValueKind.Object && to.TryGetProperty("to", out to) && to.ValueKind == JsonValueKind.Array ? to.GetArrayLength() : 0;
