@@ -26,8 +26,10 @@ namespace SmoothMoves
 		[System.NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		UserTriggerDelegate userTriggers;
 		ColliderTriggerDelegate colliderTriggers;
+		const float BlankClipLength = 1f;
 		string clip;
 		bool playing;
+		float played;
 
 		public AnimationState this[string name]
 		{
@@ -43,15 +45,22 @@ namespace SmoothMoves
 		public bool Play()
 		{
 			playing = clip != null;
+			played = 0f;
 			return playing;
 		}
 
-		// The animation assets aren't here: an animation plays until it is stopped or another is played.
+		// The animation assets aren't here: a blank clip plays for a short fixed time, until it is stopped or another is played.
 		public bool Play(string animation)
 		{
 			clip = animation;
 			playing = true;
+			played = 0f;
 			return true;
+		}
+
+		void Update()
+		{
+			if (playing && (played += Time.deltaTime) >= BlankClipLength) playing = false;
 		}
 
 		public bool IsPlaying(string name)

@@ -53,7 +53,6 @@ public class RunTests : IDisposable
 		MainCharacter mc = Find<MainCharacter>();
 		if (hit) Body.OnDamageUpdate(100000f);
 		h.Until(() => mc.characterState == MainCharacter.CharacterState.DeadGround && mc.transform.position.x > 0.2f);
-		mc.GetBoneAnimation.Stop();
 		h.Until(() => Managers.Popup.popupRevive.gameObject.activeSelf);
 	}
 
