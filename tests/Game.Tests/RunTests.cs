@@ -100,6 +100,17 @@ public class RunTests : IDisposable
 	}
 
 	[Fact]
+	public void HardGameScoresTheDistanceTwiceAsHigh()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h, scene: "HardGame");
+			GameOver(h, gm);
+			h.Until(() => Label("resultTotalScoreLabel") == (gm.Distance * 100).ToString("#,#"), 10);
+		}
+	}
+
+	[Fact]
 	public void JumpAndFireWaitTheWeaponDelay()
 	{
 		using (var h = new Harness())
