@@ -1,5 +1,4 @@
 // The scene table's lobby: the Ranking_UI parts of the gifts, picks, invites, inbox, options and attendance.
-using System;
 using UnityEngine;
 
 public static partial class Scenes
@@ -20,7 +19,7 @@ public static partial class Scenes
 		Child(rm, "inviteManager", PopupDelegate.type.InviteUI).gameObject.SetActive(true);
 		Child(rm, "optionUI", PopupDelegate.type.OptionUI).gameObject.SetActive(true);
 		ReceiveManager inbox = (ReceiveManager)Child(rm, "receiveManager", PopupDelegate.type.ReceiveUI);
-		inbox.receiveData = Asset("receiveData", inbox, typeof(ReceiveListData));
+		Prefab(inbox, "receiveData", typeof(ReceiveListData));
 		inbox.gameObject.SetActive(true);
 	}
 
@@ -36,24 +35,7 @@ public static partial class Scenes
 	static T[] Parts<T>(Component owner, string name, int n) where T : Component
 	{
 		T[] parts = new T[n];
-		for (int i = 0; i < n; i++)
-		{
-			GameObject go = new GameObject(name + i);
-			go.transform.parent = owner.transform;
-			parts[i] = go.AddComponent<T>();
-		}
+		for (int i = 0; i < n; i++) parts[i] = Widget<T>(owner.gameObject, name + i);
 		return parts;
-	}
-
-	// A prefab asset with its scripts: kept under an inactive holder so that only its clones run.
-	static GameObject Asset(string name, Component owner, params Type[] scripts)
-	{
-		GameObject holder = new GameObject(name + "Prefab");
-		holder.transform.parent = owner.transform;
-		holder.SetActive(false);
-		GameObject go = new GameObject(name);
-		go.transform.parent = holder.transform;
-		foreach (Type t in scripts) go.AddComponent(t);
-		return go;
 	}
 }

@@ -162,7 +162,7 @@ namespace GameServer
 						store.Logs.Add(new LogEntry { Loginid = id, Mode = mode, Body = body, Time = now });
 						Changed();
 						return (200, Ok(""));
-					case "SaveChargeData":      // DataStream.SendIABValidateReceipt / SendTstoreValidateReceipt: billing is unpaid, no receipt passes
+					case "SaveChargeData":      // DataStream.SendIABValidateReceipt / SendTstoreValidateReceipt: no receipt passes unless a test sets Paid
 						if (!Paid) return (200, Fail("RECEIPT_INVALID"));
 						JsonElement receipt = Doc(body);
 						var paid = new Dictionary<string, object> { ["ProductId"] = Str(receipt, "ProductId"), ["ServerStamp"] = now };

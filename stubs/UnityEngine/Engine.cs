@@ -26,8 +26,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<string, AsyncOperation>> loads = new List<KeyValuePair<string, AsyncOperation>>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-		public static event Action<string> SceneLoaded;
-
 		class Invocation
 		{
 			public MonoBehaviour owner;
@@ -416,7 +414,6 @@ namespace UnityEngine
 			if (!additive)
 				foreach (MonoBehaviour b in behaviours.ToArray())
 					if (b.live && !b.destroyed) Call(b, "OnLevelWasLoaded", sceneOrder.IndexOf(name));
-			if (SceneLoaded != null) SceneLoaded(name);
 		}
 	}
 

@@ -15,7 +15,7 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 	}
 
-	// GAME_SERVER_URL (read at each request) replaces the scheme and host of the URL; unset, nothing is sent.
+	// GAME_SERVER_URL (read at each request, a loopback address) replaces the scheme and host of the URL; unset or not on this machine, nothing is sent.
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
@@ -29,7 +29,7 @@ namespace UnityEngine
 		{
 			string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
 			Uri u, s;
-			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out u) || !Uri.TryCreate(server, UriKind.Absolute, out s))
+			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out u) || !Uri.TryCreate(server, UriKind.Absolute, out s) || !s.IsLoopback)
 			{
 				failure = "Couldn't resolve host";
 				done = true;

@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-public class LobbyRewardTests : IDisposable
+public class LobbyRewardTests
 {
 	const string Id = "7001";
 
@@ -16,13 +16,6 @@ public class LobbyRewardTests : IDisposable
 		Environment.SetEnvironmentVariable("FB_USER_ID", Id);
 		Environment.SetEnvironmentVariable("FB_USER_NAME", "Lobby Tester");
 		Environment.SetEnvironmentVariable("FB_FRIENDS", null);
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("FB_USER_ID", null);
-		Environment.SetEnvironmentVariable("FB_USER_NAME", null);
-		Environment.SetEnvironmentVariable("FB_INVITE_TO", null);
 	}
 
 	// From the start as a signed-in player: Splash -> MainTitle -> Facebook sign-in -> play -> the lobby, loaded.
@@ -53,8 +46,6 @@ public class LobbyRewardTests : IDisposable
 
 	static int Num(JsonElement u, string key) { JsonElement v; return u.TryGetProperty(key, out v) ? v.GetInt32() : -1; }
 
-	static void Send(Component c, string message) { c.gameObject.SendMessage(message); Engine.Frame(); }
-
 	static readonly string[] Kept = { "Coin", "Jewel", "UpgradeStone" };
 	static readonly string[] Items = { "DoubleGold", "DoubleScore", "IncreaseHealth", "Shield", "StartBooster", "LastBooster" };
 
@@ -74,15 +65,15 @@ public class LobbyRewardTests : IDisposable
 		h.Tap(tap);
 		h.Until(() => pick.mainPanel.activeSelf);
 		Assert.Equal(had - price, Stored(h).GetProperty(paid).GetInt32());
-		foreach (string e in new[] { "AnimationSetItem", "AnimationCloseBox", "AnimationMixEnd" }) Send(pick, e);   // clip pickAnimation
+		foreach (string e in new[] { "AnimationSetItem", "AnimationCloseBox", "AnimationMixEnd" }) LobbyTests.Press(pick, e);   // clip pickAnimation
 		pick.animation.Stop();
 		JsonElement before = Stored(h);
 		h.Tap("OnClickBoxButton" + (box + 1));
 		string[] sprite = pick.itemSpriteList[box].spriteName.Split('_');
 		int type = int.Parse(sprite[1]), index = int.Parse(sprite[2]);
 		int count = int.Parse(pick.itemLabelList[box].text.Split("x ")[1].Replace(",", ""));
-		Send(pick, "Animation_pickAnimationTouchStart");   // clip pickAnimationTouch
-		Send(pick, "Animation_pickAnimationTouchEnd");
+		LobbyTests.Press(pick, "Animation_pickAnimationTouchStart");   // clip pickAnimationTouch
+		LobbyTests.Press(pick, "Animation_pickAnimationTouchEnd");
 		pick.animation.Stop();
 		h.Until(() => Held(Stored(h), type, index) == Held(before, type, index) + count && !Managers.Popup.popupLoading.activeSelf);   // the answer is in
 		Assert.True(pick.buttonSet.activeSelf);
@@ -174,7 +165,7 @@ public class LobbyRewardTests : IDisposable
 			h.Until(() => Engine.FindAll<ReceiveListData>().Count == 3);
 			ReceiveListData first = Engine.FindAll<ReceiveListData>().First(r => r.Item_count == 100);
 			Assert.Equal("For you", first.txtMessageBody.text);
-			Send(first, "OnClickReceiveMessage");
+			LobbyTests.Press(first, "OnClickReceiveMessage");
 			h.Until(() => Num(Stored(h), "Coin") == coin + 100);
 			Assert.Equal(2, Waiting(h));
 			h.Until(() => Engine.FindAll<ReceiveListData>().Count == 2);
@@ -201,7 +192,7 @@ public class LobbyRewardTests : IDisposable
 			PlayerPrefs.Reload();
 			Assert.Equal(new[] { 0, 0, 0 }, new[] { PlayerPrefs.GetInt("GameBGM", 1), PlayerPrefs.GetInt("GameFX", 1), PlayerPrefs.GetInt("Vibration", 1) });
 
-			Send(o, "OnClickClose");
+			LobbyTests.Press(o, "OnClickClose");
 			h.Tap("OnClickOption");
 			Assert.False(o.bgmCheckbox.isChecked || o.fxCheckbox.isChecked || o.vibrationCheckbox.isChecked);
 			h.Tap("OnClickBGMChecked");
@@ -271,7 +262,7 @@ public class LobbyRewardTests : IDisposable
 	{
 		PopupReward reward = Managers.Popup.popupReward;
 		h.Until(() => reward.gameObject.activeSelf && reward.contentsLabel.text == text);
-		Send(reward, "OnClickOK");
+		LobbyTests.Press(reward, "OnClickOK");
 	}
 
 	[Fact]
@@ -325,7 +316,7 @@ public class LobbyRewardTests : IDisposable
 		StartTests.SignIn(h);
 		PopupNoticeFullImage notice = Managers.Popup.popupFullNotice;
 		h.Until(() => notice.gameObject.activeSelf && notice.noticeType == PopupNoticeFullImage.NoticeType.EventNotice && !Managers.Popup.popupLoading.activeSelf);
-		Send(notice, "OnClickBanner");
+		LobbyTests.Press(notice, "OnClickBanner");
 		h.Until(() => !notice.gameObject.activeSelf);
 		Assert.False(Managers.Popup.popupCommonOk.gameObject.activeSelf);
 	}
@@ -366,7 +357,7 @@ public class LobbyRewardTests : IDisposable
 			SummonManager s = Engine.FindAll<SummonManager>()[0];
 			int first = Summon(h, s, "OnClickNormalSummon");
 			Assert.Equal(0, Num(Stored(h), "Coin"));
-			Send(s.summonPopup, "OnClickOk");   // equip it
+			LobbyTests.Press(s.summonPopup, "OnClickOk");   // equip it
 			h.Until(() => At(Stored(h), "SummonList", first) == 2 && !Managers.Popup.popupLoading.activeSelf);
 			Assert.Equal(first, Stored(h).GetProperty("Summoner").GetProperty("Index").GetInt32());
 			int second = Summon(h, s, "OnClickPremiumSummon");

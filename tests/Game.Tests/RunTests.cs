@@ -7,7 +7,7 @@ using SmoothMoves;
 using UnityEngine;
 using Xunit;
 
-public class RunTests : IDisposable
+public class RunTests
 {
 	const string Id = "9001";
 
@@ -15,12 +15,6 @@ public class RunTests : IDisposable
 	{
 		Environment.SetEnvironmentVariable("FB_USER_ID", Id);
 		Environment.SetEnvironmentVariable("FB_USER_NAME", "Run Tester");
-	}
-
-	public void Dispose()
-	{
-		Environment.SetEnvironmentVariable("FB_USER_ID", null);
-		Environment.SetEnvironmentVariable("FB_USER_NAME", null);
 	}
 
 	static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
