@@ -55,26 +55,12 @@ public static class LoadingWindows
 
 	public static string[] NextE(this int[] value, string key)
 	{
-		if(value == null) {
-			return null;
-		}
-		string[] result = new string[value.Length];
-		for(int i = 0; i < value.Length; i++) {
-			result[i] = value[i].NextE(key);
-		}
-		return result;
+		return value == null ? null : Array.ConvertAll(value, v => v.NextE(key));
 	}
 
 	public static string[] NextE(this float[] value, string key)
 	{
-		if(value == null) {
-			return null;
-		}
-		string[] result = new string[value.Length];
-		for(int i = 0; i < value.Length; i++) {
-			result[i] = value[i].NextE(key);
-		}
-		return result;
+		return value == null ? null : Array.ConvertAll(value, v => v.NextE(key));
 	}
 
 	public static string NextDstring(this string value, string key, string defaultValue)
@@ -102,25 +88,11 @@ public static class LoadingWindows
 
 	public static int[] NextDintArray(this string[] value, string key)
 	{
-		if(value == null) {
-			return null;
-		}
-		int[] result = new int[value.Length];
-		for(int i = 0; i < value.Length; i++) {
-			result[i] = value[i].NextDint(key);
-		}
-		return result;
+		return value == null ? null : Array.ConvertAll(value, v => v.NextDint(key));
 	}
 
 	public static float[] NextDfloatArray(this string[] value, string key)
 	{
-		if(value == null) {
-			return null;
-		}
-		float[] result = new float[value.Length];
-		for(int i = 0; i < value.Length; i++) {
-			result[i] = value[i].NextDfloat(key);
-		}
-		return result;
+		return value == null ? null : Array.ConvertAll(value, v => v.NextDfloat(key));
 	}
 }
