@@ -123,19 +123,9 @@ public class AudioManager : MonoBehaviour
 		if(!isFxOn) {
 			return;
 		}
-		if(delay > 0f) {
-			StartCoroutine(PlayFXSoundLater(sound, loop, delay));
-			return;
-		}
 		AudioSource source;
 		fxSources.TryGetValue(sound, out source);
 		fxSources[sound] = Play(source, sound.ToString(), loop);
-	}
-
-	IEnumerator PlayFXSoundLater(FX_SOUND sound, bool loop, float delay)
-	{
-		yield return new WaitForSeconds(delay);
-		PlayFXSound(sound, loop);
 	}
 
 	public void PlayFXCharacterSound(FX_CHARACTER_SOUND sound, bool loop = false)

@@ -1532,33 +1532,59 @@ public class DataStream
 	// A gift to a friend (mode SendMessage) or blocking/unblocking a friend's gifts (mode BlockMessage): answered as OpenMessage.
 	public IEnumerator PostMessage(string sendMode, string _body)
 	{
+		msgResult = string.Empty;
 		string header = JsonMapper.ToJson(msgHeader);
-		string check = getParameterCheckSum(header + _body);
+		string body = _body;
+		string check = getParameterCheckSum(header + body);
 		
 		yield return null;
 		
+		addMessageBuffer("REQUEST MODE : " + sendMode);
+		addMessageBuffer("REQUEST HEADER : " + header);
+		addMessageBuffer("REQUEST BODY : " + body);
+		
 		WWWForm form = new WWWForm();
+		
 		form.AddField("mode", sendMode);
 		form.AddField("head", header);
-		form.AddField("body", _body);
+		form.AddField("body", body);
 		form.AddField("check", check);
 		
 		WWW www = new WWW(URL_GETMESSAGE_DATA, form);
 		
 		yield return www;
 		
-		if(www.error != null && !www.error.Equals(string.Empty))
+		if(www.error == null || www.error.Equals(string.Empty))
+		{
+			var root = JSON.Parse(www.text);
+			string strData = root["data"];
+			string strcheck = root["check"];
+			bool result = root["result"].AsBool;
+			
+			if(result)
+			{
+				if(strcheck.Equals(getParameterCheckSum(strData)))
+				{
+					if(_dataStreamManagerDelegate != null)
+						_dataStreamManagerDelegate(sendMode, 401);
+				}
+				else
+				{
+					if(_dataStreamManagerErrorDelegate != null)
+						_dataStreamManagerErrorDelegate(sendMode, 431);
+				}
+			}
+			else
+			{
+				if(_dataStreamManagerErrorDelegate != null)
+					_dataStreamManagerErrorDelegate(sendMode, 431);
+			}
+		}
+		else
 		{
 			if(_dataStreamManagerErrorDelegate != null)
 				_dataStreamManagerErrorDelegate(sendMode, 1133);
 		}
-		else if(JSON.Parse(www.text)["result"].AsBool)
-		{
-			if(_dataStreamManagerDelegate != null)
-				_dataStreamManagerDelegate(sendMode, 401);
-		}
-		else if(_dataStreamManagerErrorDelegate != null)
-			_dataStreamManagerErrorDelegate(sendMode, 431);
 	}
 	
 	public IEnumerator GetTimeAndMessageCount()

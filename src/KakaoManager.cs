@@ -412,7 +412,20 @@ public class KakaoManager : KaKaoManagerDelegate {
 	public void ActionSendMessage(string userId) {
 		currentState = eKakaoActionType.SendMessage;
 		sendMessageUserId = userId;
-		FB.AppRequest(sendMessageString, new string[] { userId }, null, null, null, "{}", "", result => this.rn.Invoke(eKakaoActionType.SendMessage, result.Text));
+		FB.AppRequest(sendMessageString, new string[] { userId }, null, null, null, "{}", "", CallBackSendMessage);
+	}
+
+	public void CallBackSendMessage(FBResult result) {
+		string txt = string.Empty;
+		if (result.Error != null) {
+			txt = "{\"status\":500,\"txt\":\"Send Error\"}";
+			CallBackResponseError(txt);
+			return;
+		}
+		if (this.rn != null) {
+			this.rn.Invoke(eKakaoActionType.SendMessage, result.Text);
+		} else {
+		}
 	}
 	#endregion
 

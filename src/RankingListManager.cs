@@ -1020,30 +1020,28 @@ public class RankingListManager : PopupDelegate
     {
         Managers.Popup.ShowLoading(true);
         _rankData = _obj.GetComponent<RankingListData>();
-        PostMessage("BlockMessage", "block", 0);
+        PostMessage("BlockMessage", "\"block\":0");
     }
 
     private void MessageReceiveOn()
     {
         Managers.Popup.ShowLoading(true);
-        PostMessage("BlockMessage", "block", 1);
+        PostMessage("BlockMessage", "\"block\":1");
     }
 
     private void SendMessage()
     {
         Managers.Popup.ShowLoading(true);
-        PostMessage("SendMessage", "item_type", 5, "item_index", 0, "item_count", 1, "msg_img", string.Empty,
-            "msg_title", KakaoMyInfo.Instance.myInfo.facebookNickname, "msg_body", KakaoManager.sendMessageString); // a gift: one ticket
+        string gift = "\"item_type\":5,\"item_index\":0,\"item_count\":1,\"msg_img\":\"\",\"msg_title\":\"" + KakaoMyInfo.Instance.myInfo.facebookNickname +
+            "\",\"msg_body\":\"" + KakaoManager.sendMessageString + "\""; // a gift: one ticket
+        PostMessage("SendMessage", gift);
     }
 
-    // To the player of the row: mode on message.php with the body {"to": row's user_id, key, value, ...}; the answer turns the overlay off.
-    private void PostMessage(string mode, params object[] keyValues)
+    // To the player of the row: mode on message.php with the body {"to": row's user_id, fields}; the answer turns the overlay off.
+    private void PostMessage(string mode, string fields)
     {
-        Dictionary<string, object> body = new Dictionary<string, object>();
-        body.Add("to", _rankData.User_id);
-        for (int i = 0; i < keyValues.Length; i += 2) body.Add((string)keyValues[i], keyValues[i + 1]);
         setConnectDelegate(Managers.ConnectData);
-        Managers.ConnectData.PostMessage(mode, LitJson.JsonMapper.ToJson(body));
+        Managers.ConnectData.PostMessage(mode, "{\"to\":\"" + _rankData.User_id + "\"," + fields + "}");
     }
 
     protected override void OnOk(PopupDelegate obj)

@@ -283,7 +283,8 @@ public class ShopMainManager : PopupDelegate {
 		ShopCoinManager shopMgr1 = shopRootList[1].GetComponent<ShopCoinManager>();
 		shopMgr1.OnPurchaseCoin += OnPurchaseCoin;
 		
-		shopRootList[2].GetComponent<ShopBoxManager>().OnPurchaseBox += OnPurchaseBox;
+		ShopBoxManager shopMgr2 = shopRootList[2].GetComponent<ShopBoxManager>();
+		shopMgr2.OnPurchaseBox += OnPurchaseBox;
 	}
 	
 	void OnPurchaseBox(int _index){

@@ -155,9 +155,6 @@ namespace GameServer
 						return (200, Ok(Stamp(body, now)));
 					case "SaveBoss3Event":      // DataStream.EventBoss3
 					case "SaveInvite40Event":   // DataStream.EventInvite40
-						store.Get(id, true).Events.Add(new LogEntry { Loginid = id, Mode = mode, Body = body, Time = now });
-						Changed();
-						return (200, Ok(""));
 					case "SendLog":             // DataStream.SendLog (glog/put.php)
 						store.Logs.Add(new LogEntry { Loginid = id, Mode = mode, Body = body, Time = now });
 						Changed();
@@ -171,8 +168,6 @@ namespace GameServer
 					case "GetInviteCount":      // DataStream.GetInviteCount; body = the FB.AppRequest answer {"to":[ids]}
 						JsonElement to = Doc(body);
 						int n = to.ValueKind == JsonValueKind.Object && to.TryGetProperty("to", out to) && to.ValueKind == JsonValueKind.Array ? to.GetArrayLength() : 0;
-						store.Get(id, true).Invites += n;
-						Changed();
 						return (200, Ok(Ser(new { invite = n })));
 					case "GetMessageList":      // DataStream.GetMessageList
 						var list = Live(p, now);

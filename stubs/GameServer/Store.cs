@@ -42,11 +42,9 @@ namespace GameServer
 		public string UserData { get; set; }              // the body the client last saved, as sent
 		public List<Message> Messages { get; set; } = new List<Message>();
 		public int NextSeq { get; set; } = 1;
-		public int Invites { get; set; }
 		public List<int> RewardedEvents { get; set; } = new List<int>();
 		public int AttendanceDays { get; set; }           // days of attendance claimed
 		public string AttendanceDate { get; set; }        // the UTC day of the last claim, yyyy-MM-dd
-		public List<LogEntry> Events { get; set; } = new List<LogEntry>();
 		public List<string> Blocked { get; set; } = new List<string>();   // ids whose gifts the player refuses (BlockMessage)
 	}
 

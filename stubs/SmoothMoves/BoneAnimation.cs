@@ -15,7 +15,7 @@ namespace SmoothMoves
 
 	public class ColliderTriggerEvent
 	{
-		public enum TRIGGER_TYPE { None, Enter, Stay, Exit }
+		public enum TRIGGER_TYPE { Enter, Stay }
 
 		public TRIGGER_TYPE triggerType;
 		public Collider otherCollider;
@@ -88,11 +88,6 @@ namespace SmoothMoves
 		}
 
 		// Host side: raise a trigger as the animation assets would.
-		public void RaiseUserTrigger(UserTriggerEvent e)
-		{
-			if (userTriggers != null) userTriggers(e);
-		}
-
 		public void RaiseColliderTrigger(ColliderTriggerEvent e)
 		{
 			if (colliderTriggers != null) colliderTriggers(e);

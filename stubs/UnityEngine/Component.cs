@@ -54,10 +54,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
-		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, 0f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 
 		// Brings the messages up to date with the object's state: Awake once it is first active, then
 		// OnEnable/OnDisable as it becomes active and enabled or not; deactivation stops its coroutines.

@@ -31,8 +31,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string name;
 			public double due;
-			public float rate;
-			public bool cancelled;
 		}
 
 		// ---- host side ----
@@ -312,27 +310,20 @@ namespace UnityEngine
 				if (ReferenceEquals(c.owner, owner) && (name == null || c.name == name)) c.done = true;
 		}
 
-		internal static void Invoke(MonoBehaviour owner, string name, float time, float rate)
+		internal static void Invoke(MonoBehaviour owner, string name, float time)
 		{
-			invokes.Add(new Invocation { owner = owner, name = name, due = now + time, rate = rate });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string name)
-		{
-			foreach (Invocation i in invokes)
-				if (ReferenceEquals(i.owner, owner) && (name == null || i.name == name)) i.cancelled = true;
+			invokes.Add(new Invocation { owner = owner, name = name, due = now + time });
 		}
 
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invokes.ToArray())
 			{
-				if (i.cancelled || i.owner.destroyed) { i.cancelled = true; continue; }
+				if (i.owner.destroyed) { invokes.Remove(i); continue; }
 				if (now + 1e-6 < i.due) continue;
-				if (i.rate > 0f) i.due += i.rate; else i.cancelled = true;
+				invokes.Remove(i);
 				Call(i.owner, i.name);
 			}
-			invokes.RemoveAll(i => i.cancelled);
 		}
 
 		// ---- destruction ----

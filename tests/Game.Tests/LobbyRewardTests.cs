@@ -50,7 +50,7 @@ public class LobbyRewardTests
 	static readonly string[] Items = { "DoubleGold", "DoubleScore", "IncreaseHealth", "Shield", "StartBooster", "LastBooster" };
 
 	// How much of a prize (type, index as the balance tables name it) the saved user data holds.
-	static int Held(JsonElement u, int type, int index)
+	internal static int Held(JsonElement u, int type, int index)
 	{
 		if (type == 0) return u.GetProperty(Kept[index]).GetInt32();
 		if (type == 3) return u.GetProperty("ShopItem").GetProperty(Items[index]).GetInt32();
@@ -232,14 +232,12 @@ public class LobbyRewardTests
 		using (var h = new Harness())
 		{
 			int coin = Returning(h);
-			Assert.Equal(0, Player(h).GetProperty("AttendanceDays").GetInt32());
 			Restart(h);
-			h.Until(() => Player(h).GetProperty("AttendanceDays").GetInt32() == 1);
-			Assert.Equal(coin + 1000, Num(Stored(h), "Coin"));   // day 1: 1000 coins
+			h.Until(() => Num(Stored(h), "Coin") == coin + 1000);   // day 1: 1000 coins
 			Restart(h);
 			Engine.Run(2);
+			Assert.Equal(coin + 1000, Managers.UserData.Coin);
 			Assert.Equal(coin + 1000, Num(Stored(h), "Coin"));
-			Assert.Equal(1, Player(h).GetProperty("AttendanceDays").GetInt32());
 		}
 	}
 

@@ -267,10 +267,14 @@ public class RunTests
 		{
 			SignedInGameOver(h);
 			h.Until(() => Find<BestScoreManager>() != null, 10);
-			string before = Stored(h).ToString();
+			BestScoreManager best = Find<BestScoreManager>();
+			JsonElement before = Stored(h);
 			h.Tap("OnClickGiftBox");
-			h.Until(() => Label("giftText").StartsWith("X "), 10);
-			h.Until(() => Stored(h).ToString() != before, 10);
+			h.Until(() => best.giftText.text.StartsWith("X "), 10);   // shown once the save is through
+			string[] item = best.giftImage.spriteName.Split('_');      // item_{type}_{index}
+			int type = int.Parse(item[1]), index = int.Parse(item[2]);
+			int amount = int.Parse(best.giftText.text.Substring(2), System.Globalization.NumberStyles.AllowThousands);
+			Assert.Equal(LobbyRewardTests.Held(before, type, index) + amount, LobbyRewardTests.Held(Stored(h), type, index));
 		}
 	}
 

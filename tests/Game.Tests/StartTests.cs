@@ -79,7 +79,7 @@ public class StartTests
 			Assert.Equal(1, KakaoLeaderBoard.Instance.status);   // the friends and world rankings were read
 			Assert.Equal(2500, Managers.UserData.UserInfor.Coin);   // new player: the defaults (USER_NOT_FOUND)
 			h.Until(() => File.Exists(Store(h)) && File.ReadAllText(Store(h)).Contains("facebook"));
-			Assert.Contains("local-gcm-registration-id", File.ReadAllText(Store(h)));   // the push token
+			Assert.Contains(GCM.GetRegistrationId(), File.ReadAllText(Store(h)));   // the push token reached the server
 
 			UserDataManager.UserInfo info = Managers.UserData.UserInfor;
 			info.Coin = 4321;

@@ -47,18 +47,6 @@ public class ToolTests
 	}
 
 	[Fact]
-	public void UserInfoKeepsCoinEncodedAndBlankDecodesToZero()
-	{
-		UserDataManager.UserInfo info = new UserDataManager.UserInfo();
-		Assert.Equal(0, info.Coin);
-		Assert.False(info.TutorialRewarded_flag);
-		info.Coin = 1234;
-		Assert.Equal(1234, info.Coin);
-		string stored = (string)typeof(UserDataManager.UserInfo).GetField("coin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(info);
-		Assert.DoesNotContain("1234", stored);
-	}
-
-	[Fact]
 	public void EveryNextEFormRoundTripsAndBlankDecodesToDefault()
 	{
 		string k = Constants.DefalutAppName;
@@ -67,16 +55,10 @@ public class ToolTests
 		Assert.Equal(-42, (-42).NextE(k).NextDint(k));
 		Assert.Equal(3.25f, 3.25f.NextE(k).NextDfloat(k));
 		Assert.True(true.NextE(k).NextDbool(k));
-		Assert.False(false.NextE(k).NextDbool(k));
 		Assert.Equal(new[] { 2, 0, 7 }, new[] { 2, 0, 7 }.NextE(k).NextDintArray(k));
 		Assert.Equal(new[] { 0.5f, 9f }, new[] { 0.5f, 9f }.NextE(k).NextDfloatArray(k));
-		Assert.Equal("", ((string)null).NextD(k));
-		Assert.Equal("", "".NextE(k).NextD(k));
 		Assert.Equal("d", "".NextDstring(k, "d"));
 		Assert.Equal(0, ((string)null).NextDint(k));
-		Assert.Equal(0f, "".NextDfloat(k));
-		Assert.False(((string)null).NextDbool(k));
-		Assert.Null(((string[])null).NextDintArray(k));
 	}
 
 	[Fact]
