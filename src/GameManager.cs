@@ -701,6 +701,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 				this.setConnectDelegate(Managers.ConnectData);
 				Managers.ConnectData.setUserData("Revive_count_" + ReviveCount.ToString());
 				Managers.ConnectData.SendLog("ReviveOK", ReviveCount.ToString());
+				pd.gameObject.SetActive(false);
 			}
 
 		}

@@ -285,6 +285,7 @@ public class KakaoLeaderBoard : MonoBehaviour {
 
 	public void setFriendsRankingData(string json) {
 		friendsRankingListData.Clear();
+		appGameFriends.Clear();
 		
 		var N = JSON.Parse(json);
 		
@@ -309,6 +310,16 @@ public class KakaoLeaderBoard : MonoBehaviour {
 
 			if(!topRankListData.user_id.Equals(string.Empty)) {
 				friendsRankingListData.Add(topRankListData);
+
+				AppGameFriend f			= new AppGameFriend();
+				f.user_id				= topRankListData.user_id;
+				f.nickname				= topRankListData.nickname;
+				f.profile_image_url		= topRank["profile_image_url"].Value.ToString();
+				f.friend_nickname		= topRank["friend_nickname"].Value.ToString();
+				f.season_score			= topRankListData.best_score;
+				f.rank					= topRankListData.rank;
+				f.public_data			= topRankListData.public_data;
+				appGameFriends.Add(f);
 			}
 			
 		}

@@ -209,7 +209,6 @@ public class KakaoManager : KaKaoManagerDelegate {
 			return;
 		}
 		KakaoMyInfo.Instance.myInfo.facebook_Friends = result.Text;
-		KakaoLeaderBoard.Instance.setGameFriends(result.Text);
 		this.rn.Invoke(eKakaoActionType.LoadGameFriends, result.Text);
 	}
 	#endregion

@@ -166,7 +166,7 @@ public class PopupCommonOkCancel :PopupDelegate
         if(Managers.Audio != null)
             Managers.Audio.PlayFXSound(AudioManager.FX_SOUND.FX_BUTTONDOWN);
      
-        if (commonType == CommonType.RetryNetwork)
+        if (commonType == CommonType.RetryNetwork || commonType == CommonType.ReviveRetryNetwork)
         {
             if(onCancelDelegate != null)
                 onCancelDelegate(this);

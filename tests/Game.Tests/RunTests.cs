@@ -233,6 +233,10 @@ public class RunTests
 			h.Tap("OnClickOK");
 			h.Until(() => Managers.Popup.popupCommonOkCancel.gameObject.activeSelf, 30);
 			Assert.Equal(30 - price[0] - price[1], Managers.UserData.Jewel);
+			h.Tap("PopupCommonOkCancel.OnClickClose");   // the revive not saved: cancelled, the jewels given back
+			Assert.False(Managers.Popup.popupCommonOkCancel.gameObject.activeSelf);
+			Assert.Equal(30 - price[0], Managers.UserData.Jewel);
+			h.Until(() => gm.resultUI.gameObject.activeSelf, 30);
 		}
 	}
 
@@ -281,15 +285,22 @@ public class RunTests
 	[Fact]
 	public void BragToTheOvertakenFriendIsSent()
 	{
-		using (var h = new Harness())
+		using (var h = new Harness(false))
 		{
+			// The friend (9002) is first of the two before the run; the new record overtakes them.
+			LobbyTests.Store(h, new System.Text.Json.Nodes.JsonObject(), (Id, "Run Tester", 1), ("9002", "Ann", 2));
+			Environment.SetEnvironmentVariable("FB_FRIENDS", "9002");
 			SignedInGameOver(h);
+			Engine.Run(2);   // the friends' ranking read again
 			h.Tap("OnClickResultBoastButton");
 			BoastChangeManager boast = Find<BoastChangeManager>();
-			Assert.NotNull(boast);
+			Assert.Equal(new[] { "Run Tester", Managers.UserData.BestRecord.ToString("#,#"), "2st" },
+				new[] { boast.lblMyName.text, boast.lblMyScore.text, boast.imgMyRankBg.spriteName });   // my rank before the run
+			Assert.Equal(new[] { "Ann", "2", "1st" }, new[] { boast.lblFriendName.text, boast.lblFriendScore.text, boast.imgFriendRankBg.spriteName });
 			h.Tap("OnClickSendBoast");
 			h.Tap("OnClickOK");
 			h.Until(() => !boast.gameObject.activeSelf && !Managers.Popup.popupLoading.gameObject.activeSelf, 10);
+			Assert.Equal("9002", KakaoManager.sendMessageUserId);
 		}
 	}
 
