@@ -54,7 +54,7 @@ public class RankingListDataWorld : MonoBehaviour
 		get { return user_id;}
 		set { user_id = value;
 			
-			if (Managers.UserData.UserInfor.WrankUserKey.Equals(user_id))
+			if (user_id.Equals(Managers.UserData.UserInfor.WrankUserKey))
 			{
 				itemBg.spriteName = "list_bg_my";
 			}

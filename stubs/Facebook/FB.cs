@@ -1,15 +1,17 @@
-// Stand-in for the Facebook SDK's FB: signs in a local player (FB_USER_ID, FB_USER_NAME) and answers from it.
+// Stand-in for the Facebook SDK's FB: signs in a local player (FB_USER_ID, FB_USER_NAME) and answers from it; the
+// session is kept, as the SDK keeps it between launches, in the PlayerPrefs file until Logout.
 using System;
 using System.Collections.Generic;
 using Facebook;
 using Facebook.MiniJSON;
+using UnityEngine;
 
 public static class FB
 {
-	private static bool isLoggedIn;
+	private const string SessionKey = "FB.session";
 	private static int requestCount;
 
-	public static bool IsLoggedIn { get { return isLoggedIn; } }
+	public static bool IsLoggedIn { get { return PlayerPrefs.GetInt(SessionKey, 0) == 1; } }
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
 	{
@@ -18,18 +20,18 @@ public static class FB
 
 	public static void Login(string scope, FacebookDelegate callback)
 	{
-		isLoggedIn = true;
+		PlayerPrefs.SetInt(SessionKey, 1);
 		Answer(callback, Json.Serialize(new Dictionary<string, object> { { "is_logged_in", true }, { "user_id", UserId() } }), null);
 	}
 
 	public static void Logout()
 	{
-		isLoggedIn = false;
+		PlayerPrefs.SetInt(SessionKey, 0);
 	}
 
 	public static void API(string query, HttpMethod method, FacebookDelegate callback)
 	{
-		if (!isLoggedIn)
+		if (!IsLoggedIn)
 			Answer(callback, null, "Not logged in");
 		else if (query.StartsWith("/me"))
 			Answer(callback, Json.Serialize(new Dictionary<string, object> {

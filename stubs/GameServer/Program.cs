@@ -7,16 +7,17 @@ namespace GameServer
 {
 	public static class Program
 	{
-		// dotnet run --project stubs/GameServer -- --port 5080 [--data <folder>] [--store <file>]
+		// dotnet run --project stubs/GameServer -- --port 5080 [--data <folder>] [--store <file>] [--hub-account <id>:<pw>:<nickname>]
 		public static int Main(string[] args)
 		{
 			int port = 5080;
-			string data = null, store = null;
+			string data = null, store = null, hub = null;
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				if (args[i] == "--port") port = int.Parse(args[i + 1]);
 				else if (args[i] == "--data") data = args[i + 1];
 				else if (args[i] == "--store") store = args[i + 1];
+				else if (args[i] == "--hub-account") hub = args[i + 1];
 			}
 			string root = FindRoot(Directory.GetCurrentDirectory()) ?? FindRoot(AppContext.BaseDirectory);
 			if (data == null && root == null) { Console.Error.WriteLine("no data folder: pass --data"); return 1; }
@@ -25,6 +26,7 @@ namespace GameServer
 			using (var server = new Server(port, data, store))
 			{
 				server.Start();
+				if (hub != null) { string[] a = hub.Split(':'); server.HubAccount(a[0], a[1], a.Length > 2 ? a[2] : a[0]); }
 				Console.WriteLine("GameServer listening on http://127.0.0.1:" + server.Port + "/ data=" + data + " store=" + store);
 				var quit = new ManualResetEvent(false);
 				Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };

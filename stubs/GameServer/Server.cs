@@ -55,6 +55,12 @@ namespace GameServer
 			if (store != null) lock (store) stopped = true;
 		}
 
+		// A hub account that auto_login_check.php accepts (the server's --hub-account option).
+		public void HubAccount(string id, string pw, string nickname)
+		{
+			lock (store) { store.HubAccounts[id] = new HubAccount { pw = pw, nickname = nickname }; Changed(); }
+		}
+
 		public static int FreePort()
 		{
 			var l = new TcpListener(IPAddress.Loopback, 0);
@@ -113,6 +119,7 @@ namespace GameServer
 			if (Get(f, "check") != Sum(head + body + extend)) return (400, Fail("CHECK_ERROR"));
 			JsonElement h = Doc(head);
 			string id = Str(h, "Loginid");
+			if (id == "") id = Str(h, "Hubid");   // a player signed in only through the hub
 			double now = Now();
 			if (mode != "GetConData" && mode != "SendLog" && Math.Abs(Num(h, "ct") - now) > ClockWindow) return (200, Fail("TIME_ERROR"));
 			lock (store)
@@ -131,7 +138,7 @@ namespace GameServer
 						return (200, Ok(body));
 					case "ReadUserData":        // DataStream.getUserData (ConnectDataManager.getUserData); body {"FacebookNick","HubNick"}
 						if (p == null || p.UserData == null) return (200, Fail("USER_NOT_FOUND"));
-						return (200, Cls(true, "", Stamp(p.UserData, now), Extend(p, now), true));
+						return (200, Cls(true, "", Stamp(p.UserData, now, id), Extend(p, now), true));
 					case "SaveUserData":        // DataStream.putUserData from ConnectDataManager.setUserData
 					case "SaveUserDataTutorial": // ... from setUserDataTutorial
 					case "SaveUserDataGameResult": // ... from setUserDataGameResult; its reply carries the extend
@@ -145,14 +152,21 @@ namespace GameServer
 						store.Scores.Remove(id);
 						Changed();
 						return (200, Ok(""));
-					case "CheckAndUpdateUser":  // DataStream.setEventBannerUserData; extend {"ImageBannerEventIndex":n}
+					case "CheckAndUpdateUser":  // DataStream.setEventBannerUserData; extend {"ImageBannerEventIndex":n}: data/events.json's reward for event n, added once
 						int ev = (int)Num(Doc(extend), "ImageBannerEventIndex");
 						p = store.Get(id, true);
 						if (p.RewardedEvents.Contains(ev)) return (200, Fail("ALREADY_REWARDED"));
 						p.RewardedEvents.Add(ev);
-						p.UserData = body;
+						var user = JsonNode.Parse(body).AsObject();
+						if (JsonNode.Parse(Data("events.json"), null, Comments)[ev.ToString(CultureInfo.InvariantCulture)] is JsonObject e)
+						{
+							foreach (var prize in e["Reward"].AsObject()) user[prize.Key] = (int)user[prize.Key] + (int)prize.Value;
+							user["SpecialReward_flag"] = true;
+							user["SpecialRewardMessageList"] = new JsonArray((string)e["Message"]);
+						}
+						p.UserData = user.ToJsonString(Json);
 						Changed();
-						return (200, Ok(Stamp(body, now)));
+						return (200, Ok(Stamp(p.UserData, now)));
 					case "SaveBoss3Event":      // DataStream.EventBoss3
 					case "SaveInvite40Event":   // DataStream.EventInvite40
 					case "SendLog":             // DataStream.SendLog (glog/put.php)
@@ -315,11 +329,13 @@ namespace GameServer
 
 		static string Day(double now) { return DateTime.UnixEpoch.AddSeconds(now).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); }
 
-		// The stored JSON with its ServerStamp set to now, which the client compares with its clock.
-		static string Stamp(string json, double now)
+		// The stored JSON with its ServerStamp set to now, which the client compares with its clock; the user data read
+		// back also carries the id under which the ranking rows carry the player (WrankUserKey).
+		static string Stamp(string json, double now, string rankKey = null)
 		{
 			var o = JsonNode.Parse(json, null, Comments).AsObject();
 			o["ServerStamp"] = now;
+			if (rankKey != null) o["WrankUserKey"] = rankKey;
 			return o.ToJsonString(Json);
 		}
 

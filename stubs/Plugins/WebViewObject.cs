@@ -1,5 +1,8 @@
 // Stand-in for the (customised) unity-webview plugin's WebViewObject: loads nothing; CallFromJS passes a page's message on.
+// The hub's sign-in page stands in as a sign-in service: loaded, it signs in the account from the settings HUB_USER_ID,
+// HUB_USER_PW, HUB_NICKNAME and closes; without them it stays open and sends nothing.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
@@ -17,6 +20,10 @@ public class WebViewObject : MonoBehaviour
 
 	public void LoadURL(string url)
 	{
+		string id = Environment.GetEnvironmentVariable("HUB_USER_ID");
+		if (url.StartsWith("http") && !string.IsNullOrEmpty(id))
+			CallFromJS(Facebook.MiniJSON.Json.Serialize(new Dictionary<string, object> { { "action", "saveAccountInfoAndClose" }, { "userid", id },
+				{ "userpw", Environment.GetEnvironmentVariable("HUB_USER_PW") ?? "" }, { "hub_nickname", Environment.GetEnvironmentVariable("HUB_NICKNAME") ?? id } }));
 	}
 
 	public void SetMargins(int left, int top, int right, int bottom)

@@ -15,7 +15,6 @@ public class Harness : IDisposable
 	{
 		Directory.CreateDirectory(Dir);
 		Engine.Reset();
-		FB.Logout();   // the sign-in SDK keeps its session across launches: each test starts signed out
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Dir, "prefs.json"));
 		PlayerPrefs.Reload();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
@@ -52,7 +51,7 @@ public class Harness : IDisposable
 	{
 		Engine.Reset();
 		if (Server != null) Server.Dispose();
-		foreach (string setting in new[] { "FB_USER_ID", "FB_USER_NAME", "FB_FRIENDS", "FB_INVITE_TO" }) Environment.SetEnvironmentVariable(setting, null);
+		foreach (string setting in new[] { "FB_USER_ID", "FB_USER_NAME", "FB_FRIENDS", "FB_INVITE_TO", "HUB_USER_ID", "HUB_USER_PW" }) Environment.SetEnvironmentVariable(setting, null);
 		try { Directory.Delete(Dir, true); } catch (IOException) { }
 	}
 }

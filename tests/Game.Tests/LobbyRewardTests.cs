@@ -202,12 +202,6 @@ public class LobbyRewardTests
 		}
 	}
 
-	static JsonElement Player(Harness h)
-	{
-		using (JsonDocument d = JsonDocument.Parse(File.ReadAllText(Path.Combine(h.Dir, "store.json"))))
-			return d.RootElement.GetProperty("Players").GetProperty(Id).Clone();
-	}
-
 	// The app started again.
 	static RankingManager Restart(Harness h) { Engine.Reset(); return Lobby(h); }
 
@@ -289,34 +283,22 @@ public class LobbyRewardTests
 		}
 	}
 
-	// The server stand-in serves, at sign-in, a full-image event notice (event 7) whose link rewards.
-	static void EventNotice(Harness h)
-	{
-		string dir = Path.Combine(h.Dir, "data");
-		Directory.CreateDirectory(dir);
-		foreach (string f in Directory.GetFiles(Path.Combine(Harness.Root, "data"))) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-		JsonObject c = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "connect.json"))).AsObject();
-		c["FullNoticeList"] = new JsonArray(new JsonObject { ["IsInitailize"] = true, ["Type"] = 2, ["EventIndex"] = 7,
-			["ImageURL"] = "http://cdn.example/event7.png", ["LinkEnable"] = true, ["LinkURL"] = "http://www.example/event7" });
-		File.WriteAllText(Path.Combine(dir, "connect.json"), c.ToJsonString());
-		h.Server.Dispose();
-		h.Server = new GameServer.Server(GameServer.Server.FreePort(), dir, Path.Combine(h.Dir, "store.json"));
-		h.Server.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + h.Server.Port);
-	}
-
-	// Signs in; the notice shows and the player taps its event link.
-	static void TapEventLink(Harness h)
+	// Signs in; of the full-image notices that the server serves, the player closes the plain one (shown first) and taps
+	// the event notice's link (event 2: 1,000 coins, data/events.json); returns the coins held before the tap.
+	static int TapEventLink(Harness h)
 	{
 		Engine.Reset();
 		PlayerPrefs.SetInt("GameIntro", 1);
 		PlayerPrefs.SetInt("UserInfomation", 1);
 		StartTests.SignIn(h);
 		PopupNoticeFullImage notice = Managers.Popup.popupFullNotice;
-		h.Until(() => notice.gameObject.activeSelf && notice.noticeType == PopupNoticeFullImage.NoticeType.EventNotice && !Managers.Popup.popupLoading.activeSelf);
+		h.Until(() => notice.gameObject.activeSelf && !Managers.Popup.popupLoading.activeSelf);
+		if (notice.noticeType == PopupNoticeFullImage.NoticeType.Notice) LobbyTests.Press(notice, "OnClickClose");   // unless the guest's title showed it
+		h.Until(() => notice.noticeType == PopupNoticeFullImage.NoticeType.EventNotice && !Managers.Popup.popupLoading.activeSelf);
+		int coin = Managers.UserData.Coin;
 		LobbyTests.Press(notice, "OnClickBanner");
-		h.Until(() => !notice.gameObject.activeSelf);
-		Assert.False(Managers.Popup.popupCommonOk.gameObject.activeSelf);
+		h.Until(() => notice.noticeType == PopupNoticeFullImage.NoticeType.Cross && !Managers.Popup.popupLoading.activeSelf);
+		return coin;
 	}
 
 	[Fact]
@@ -324,12 +306,15 @@ public class LobbyRewardTests
 	{
 		using (var h = new Harness())
 		{
-			EventNotice(h);
-			TapEventLink(h);
-			Assert.Equal(new[] { 7 }, Player(h).GetProperty("RewardedEvents").EnumerateArray().Select(e => e.GetInt32()));
-			Assert.Equal(Managers.UserData.Coin, Num(Stored(h), "Coin"));
-			TapEventLink(h);   // ALREADY_REWARDED: the link opens, nothing more
-			Assert.Single(Player(h).GetProperty("RewardedEvents").EnumerateArray());
+			int coin = TapEventLink(h);
+			Assert.Equal(coin + 1000, Managers.UserData.Coin);
+			Assert.Equal(coin + 1000, Num(Stored(h), "Coin"));
+			Assert.True(Managers.Popup.popupReward.gameObject.activeSelf);
+			Assert.Equal("Event reward: 1,000 coins", Managers.Popup.popupReward.contentsLabel.text);
+
+			coin = TapEventLink(h);   // ALREADY_REWARDED: the link opens, nothing more
+			Assert.Equal(coin, Num(Stored(h), "Coin"));
+			Assert.Equal(coin, Managers.UserData.Coin);
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Jobs A.1-8: boot, intro, title bootstrap, sign-in, guest play, loading.
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -102,31 +103,34 @@ public class StartTests
 		}
 	}
 
-	// Job 4: the hub sign-in page's saveAccountInfo message keeps the account, the server checks it (a wrong
-	// password clears it) and the user data is read; the play button shows.
+	// Job 4: the hub sign-in from the title: the page signs in the account from the settings, the server checks it (a
+	// wrong password clears it, the client's own error path) and the hub player's user data, kept under the hub id, is read.
 	[Fact]
-	public void HubSignInPageMessageChecksTheAccountAndReadsTheUserData()
+	public void HubSignInChecksTheAccountAndReadsTheUserData()
 	{
 		using (var h = new Harness(false))
 		{
-			File.WriteAllText(Store(h), "{\"HubAccounts\":{\"hubuser\":{\"pw\":\"secret\",\"nickname\":\"Hubby\"}}}");
+			File.WriteAllText(Store(h), "{\"Players\":{\"hubuser\":{\"Key\":1,\"UserData\":" + JsonSerializer.Serialize(LobbyTests.UserData.Replace("\"Coin\":2500", "\"Coin\":777")) + "}}}");
 			h.StartServer();
+			h.Server.HubAccount("hubuser", "secret", "Hubby");
+			System.Environment.SetEnvironmentVariable("HUB_USER_ID", "hubuser");
+			System.Environment.SetEnvironmentVariable("HUB_USER_PW", "wrong");
 			MainTitleUIManager title = Title(h);
 			title.playButton.SetActive(false);
 			h.Tap("OnClickHubLogin");
-			WebViewObject page = Engine.FindAll<WebViewObject>().Single();
-
-			page.CallFromJS("{\"action\":\"saveAccountInfo\",\"userid\":\"hubuser\",\"userpw\":\"wrong\",\"hub_nickname\":\"H\"}");
-			Assert.Equal("hubuser", PlayerPrefs.GetString("hubUserId", ""));
-			h.Until(() => title.playButton.activeSelf);
+			h.Until(() => title.playButton.activeSelf && !Managers.Popup.popupLoading.activeSelf);
 			Assert.Equal("", PlayerPrefs.GetString("hubUserId", "x"));
+			Assert.NotEqual(777 + 1000, Managers.UserData.Coin);
 
+			Engine.Reset();
+			System.Environment.SetEnvironmentVariable("HUB_USER_PW", "secret");
+			title = Title(h);
 			title.playButton.SetActive(false);
-			page.CallFromJS("{\"action\":\"saveAccountInfo\",\"userid\":\"hubuser\",\"userpw\":\"secret\",\"hub_nickname\":\"H\"}");
-			h.Until(() => title.playButton.activeSelf);
+			h.Tap("OnClickHubLogin");
+			h.Until(() => title.playButton.activeSelf && !Managers.Popup.popupLoading.activeSelf);
 			Assert.Equal("hubuser", PlayerPrefs.GetString("hubUserId", ""));
 			Assert.Equal("Hubby", PlayerPrefs.GetString("hubNickName", ""));
-			Assert.Equal(1, PlayerPrefs.GetInt("initGamePlay", 0));
+			Assert.Equal(777 + 1000, Managers.UserData.Coin);   // and the day's attendance coins
 		}
 	}
 
