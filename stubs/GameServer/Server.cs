@@ -158,15 +158,12 @@ namespace GameServer
 						if (p.RewardedEvents.Contains(ev)) return (200, Fail("ALREADY_REWARDED"));
 						p.RewardedEvents.Add(ev);
 						var user = JsonNode.Parse(body).AsObject();
-						if (JsonNode.Parse(Data("events.json"), null, Comments)[ev.ToString(CultureInfo.InvariantCulture)] is JsonObject e)
-						{
-							foreach (var prize in e["Reward"].AsObject()) user[prize.Key] = (int)user[prize.Key] + (int)prize.Value;
-							user["SpecialReward_flag"] = true;
-							user["SpecialRewardMessageList"] = new JsonArray((string)e["Message"]);
-						}
-						p.UserData = user.ToJsonString(Json);
+						var e = JsonNode.Parse(Data("events.json"), null, Comments)[ev.ToString(CultureInfo.InvariantCulture)];
+						if (e != null) foreach (var prize in e["Reward"].AsObject()) user[prize.Key] = (int)user[prize.Key] + (int)prize.Value;
+						p.UserData = user.ToJsonString(Json);   // kept with the reward; the message is for this answer only
 						Changed();
-						return (200, Ok(Stamp(p.UserData, now)));
+						if (e != null) { user["SpecialReward_flag"] = true; user["SpecialRewardMessageList"] = new JsonArray((string)e["Message"]); }
+						return (200, Ok(Stamp(user.ToJsonString(Json), now)));
 					case "SaveBoss3Event":      // DataStream.EventBoss3
 					case "SaveInvite40Event":   // DataStream.EventInvite40
 					case "SendLog":             // DataStream.SendLog (glog/put.php)
