@@ -16,6 +16,7 @@ public static partial class Scenes
 				typeof(LanguageManager), typeof(GameBalanceManager), typeof(PaymentManager), typeof(TstorePaymentManager));
 			PopupManager pm = Root("UI_common_pop_up", typeof(PopupManager), typeof(UICamera), typeof(UIRoot)).GetComponent<PopupManager>();
 			foreach (var p in Popups) Child(pm, p.Key, p.Value);
+			pm.popupCharacterUpgrade.gameObject.AddComponent<UIPlayTween>(); // replays the upgrade's level-up tweens
 			Root("ManagerInitializeManager", typeof(ManagerInitializeManager));
 		});
 		Engine.RegisterScene("GameIntro", () => Root("GameIntroManager", typeof(GameIntroManager)));
