@@ -7,9 +7,12 @@ public static partial class Scenes
 	{
 		RankingManager rm = rankingUI.GetComponent<RankingManager>();
 		// The prize draw stays on; its intro and main panels open and close. Three boxes and three prizes; its
-		// Animation plays the clips pickAnimation and pickAnimationTouch, whose events run the draw.
+		// Animation plays the clips pickAnimation (the boxes mixed) and pickAnimationTouch (the touched box opened,
+		// its events at its start and end).
 		PickUI pick = (PickUI)Child(rm, "pickUI", PopupDelegate.type.PickUI);
-		pick.gameObject.AddComponent<Animation>();
+		Animation clips = pick.gameObject.AddComponent<Animation>();
+		clips.AddClip(Clip(1.5f), "pickAnimation");
+		clips.AddClip(Clip(1f, "Animation_pickAnimationTouchStart", "Animation_pickAnimationTouchEnd"), "pickAnimationTouch");
 		pick.itemSpriteList = Parts<UISprite>(pick, "itemSprite", 3);
 		pick.itemLabelList = Parts<UILabel>(pick, "itemLabel", 3);
 		pick.boxList = Parts<UIButton>(pick, "box", 3);
@@ -29,6 +32,16 @@ public static partial class Scenes
 		SummonPopup popup = (SummonPopup)Child(summon, "summonPopup");
 		popup.localization_GradeList = Parts<UILabel>(popup, "localization_Grade", 5);
 		popup.ImgGrade = Parts<UISprite>(popup, "ImgGrade", 5);
+	}
+
+	// A clip of `length` seconds with an event at its start and one at its end.
+	static AnimationClip Clip(float length, string start = null, string end = null)
+	{
+		AnimationClip clip = new AnimationClip();
+		clip.SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, 0f, length, 0f));
+		if (start != null) clip.AddEvent(new AnimationEvent { functionName = start, time = 0f });
+		if (end != null) clip.AddEvent(new AnimationEvent { functionName = end, time = length });
+		return clip;
 	}
 
 	// `n` children of `owner`, each carrying a T.

@@ -48,9 +48,36 @@ namespace UnityEngine
 		public float time { get; set; }
 	}
 
+	// A legacy clip: as long as its longest curve (only the time span of a curve is kept), with the events sent along it.
+	public class AnimationClip : Object
+	{
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+
+		public float length { get; private set; }
+
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) { length = Mathf.Max(length, curve.end); }
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+	}
+
+	public class AnimationCurve
+	{
+		internal float end;
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) { return new AnimationCurve { end = timeEnd }; }
+	}
+
+	public class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
+	}
+
 	public class Animation : Behaviour
 	{
+		static readonly List<Animation> playing = new List<Animation>();
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		AnimationClip current;
+		float played;
 
 		public bool isPlaying { get; private set; }
 
@@ -64,9 +91,36 @@ namespace UnityEngine
 			}
 		}
 
+		public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
+
 		public bool Play() { isPlaying = true; return true; }
-		public bool Play(string animation) { isPlaying = true; return true; }
+
+		public bool Play(string animation)
+		{
+			if (!clips.TryGetValue(animation, out current)) return false;
+			played = 0f;
+			if (!playing.Contains(this)) playing.Add(this);
+			return isPlaying = true;
+		}
+
 		public void Stop() { isPlaying = false; }
+
+		// After the frame's Update and coroutines: each playing clip's events that fall in this frame are sent by name to
+		// the object's scripts; a clip stops at its end.
+		internal static void Advance()
+		{
+			foreach (Animation a in playing.ToArray())
+			{
+				if (a.destroyed || !a.isPlaying) { playing.Remove(a); continue; }
+				if (!a.on || !a.go.activeInHierarchy) continue;
+				AnimationClip clip = a.current;
+				float from = a.played, to = a.played += Time.deltaTime;
+				bool end = to >= clip.length;
+				foreach (AnimationEvent e in clip.events)
+					if (e.time >= from && (e.time < to || end)) a.go.SendMessage(e.functionName);
+				if (end && a.current == clip) a.isPlaying = false;
+			}
+		}
 	}
 
 	// No particle is ever simulated, so none is alive.

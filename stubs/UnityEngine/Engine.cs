@@ -95,6 +95,7 @@ namespace UnityEngine
 				if (b.live && b.started && !b.destroyed) Call(b, "Update");
 			RunInvokes();
 			RunCoroutines();
+			Animation.Advance();
 			foreach (MonoBehaviour b in all)
 				if (b.live && b.started && !b.destroyed) Call(b, "LateUpdate");
 			while (destroyQueue.Count > 0)

@@ -57,24 +57,21 @@ public class LobbyRewardTests
 		return u.GetProperty("Ticket").GetInt32();
 	}
 
-	// A draw paid with `price` of `paid`, then box `box` opened as the player and the clips would: the prize that
-	// its sprite and label show is what the server stand-in keeps.
+	// A draw paid with `price` of `paid`, then box `box` opened as the player would once the clip pickAnimation has
+	// mixed the boxes; the clip pickAnimationTouch opens it: the prize that its sprite and label show is what the
+	// server stand-in keeps.
 	static void Draw(Harness h, PickUI pick, string tap, string paid, int price, int box)
 	{
 		int had = paid == "Ticket" ? Managers.UserData.Ticket : Managers.UserData.Jewel;
 		h.Tap(tap);
 		h.Until(() => pick.mainPanel.activeSelf);
 		Assert.Equal(had - price, Stored(h).GetProperty(paid).GetInt32());
-		foreach (string e in new[] { "AnimationSetItem", "AnimationCloseBox", "AnimationMixEnd" }) LobbyTests.Press(pick, e);   // clip pickAnimation
-		pick.animation.Stop();
+		h.Until(() => !pick.animation.isPlaying);
 		JsonElement before = Stored(h);
 		h.Tap("OnClickBoxButton" + (box + 1));
 		string[] sprite = pick.itemSpriteList[box].spriteName.Split('_');
 		int type = int.Parse(sprite[1]), index = int.Parse(sprite[2]);
 		int count = int.Parse(pick.itemLabelList[box].text.Split("x ")[1].Replace(",", ""));
-		LobbyTests.Press(pick, "Animation_pickAnimationTouchStart");   // clip pickAnimationTouch
-		LobbyTests.Press(pick, "Animation_pickAnimationTouchEnd");
-		pick.animation.Stop();
 		h.Until(() => Held(Stored(h), type, index) == Held(before, type, index) + count && !Managers.Popup.popupLoading.activeSelf);   // the answer is in
 		Assert.True(pick.buttonSet.activeSelf);
 	}
