@@ -34,18 +34,23 @@ public static partial class Scenes
 		else
 		{
 			PatternSetRollingMain m = Root("PatternSetRollingMain", typeof(PatternSetRollingMain)).GetComponent<PatternSetRollingMain>();
-			m._levelPatternSets = new[] { PatternSet("TrapSet0", typeof(TrapPatternSet), typeof(TrapExplosionPatternObject), typeof(TrapExplosionPatternObject)),
+			// The trap set: two traps, the enemies 1 and 2 and a hole; enemy 3 comes in as the set leaves the screen.
+			GameObject traps = PatternSet("TrapSet0", typeof(TrapPatternSet), typeof(TrapExplosionPatternObject), typeof(TrapExplosionPatternObject),
+				typeof(Enemy1Object), typeof(Enemy2Object), typeof(HolePatternObject));
+			traps.GetComponent<TrapPatternSet>().enemyObjectPrefabName = "Enemy3SpriteObject";
+			m._levelPatternSets = new[] { traps,
 				PatternSet("ItemSet0", typeof(PatternObjectSet), typeof(ItemPatternObejct), typeof(ItemFeverPatternObejct), typeof(ItemFeverPatternObejct), typeof(ItemFeverPatternObejct)) };
 			m._coinPatternSets = new[] { PatternSet("CoinSet0", typeof(PatternObjectSet), typeof(CoinPatternObject), typeof(CoinPatternObject), typeof(CoinPatternObject), typeof(CoinPatternObject), typeof(CoinPatternObject)) };
-			m._meteorPatternSets = new GameObject[0];
+			m._meteorPatternSets = new[] { PatternSet("MeteorSet0", typeof(PatternObjectSet), typeof(MeteorPatternObject)) };
 			m.levelPatternGroup0 = new[] { "TrapSet0" };
 			m.levelPatternGroup1 = new[] { "ItemSet0" };
 			m.levelPatternGroup2 = m.levelPatternGroup3 = m.levelPatternGroup4 = m.levelPatternGroup5 = m.levelPatternGroup6 = m.levelPatternGroup7 =
 				m.levelPatternGroup8 = m.levelPatternGroup9 = m.levelPatternGroup10 = m.levelPatternGroup11 = m.levelPatternGroup12 = m.levelPatternGroup13 =
 				m.levelPatternGroup14 = m.levelPatternGroup15 = new string[0];
 			m.coinPatternGroup1 = m.coinPatternGroup2 = m.coinPatternGroup3 = new[] { "CoinSet0" };
-			m.meteorPatternGroup1 = m.meteorPatternGroup2 = m.meteorPatternGroup3 = m.meteorPatternGroup4 = m.meteorPatternGroup5 = new string[0];
-			m.stage1Pattern = m.stage2Pattern = m.stage3Pattern = m.stage4Pattern = new[] { "P0", "C1", "P1" };
+			m.meteorPatternGroup1 = new[] { "MeteorSet0" };
+			m.meteorPatternGroup2 = m.meteorPatternGroup3 = m.meteorPatternGroup4 = m.meteorPatternGroup5 = new string[0];
+			m.stage1Pattern = m.stage2Pattern = m.stage3Pattern = m.stage4Pattern = new[] { "P0", "M1", "C1", "P1" };
 			patterns.mainPatternSetRolling = m;
 		}
 		patterns.feverPatternSetRollings = new PatternSetRelationRolling[3];
@@ -135,7 +140,19 @@ public static partial class Scenes
 		pools.itemIconObject = Array.ConvertAll(new[] { "Item_Magnet", "Item_Shield", "Item_Attack", "Item_Recovery", "Item_Booster" }, n => Prefab(n, typeof(ItemIconSpriteObject)));
 		pools.itemIconObjectCreateNumber = 1;
 		pools.coinMagnetSpriteObject = Array.ConvertAll(new[] { "CoinMagnetGold", "CoinMagnetSilver", "CoinMagnetBronze", "CoinMagnetKing", "Magnet_UpgradeStone" }, n => Prefab(n, typeof(CoinMagnetSpriteObject)));
+		for (int c = 0; c < 5; c++) pools.coinMagnetSpriteObject[c].GetComponent<CoinMagnetSpriteObject>()._coinObjectType = (CoinMagnetSpriteObject.CoinObjectType)(c + 1);
 		pools.coinMagnetSpriteObjectCreateNumber = 1;
+		// Enemy 3 and the enemies' bullets, the meteor and its warning mark, boss 3's trap bullet, the boss kill's coin sets.
+		pools.enemy3SpriteObject = Prefab("Enemy3SpriteObject", typeof(Enemy3SpriteObject));
+		pools.enemy3SpriteObject.GetComponent<Enemy3SpriteObject>()._enemyCharacterType = EnemyBaseSpriteObject.EnemyCharacterType.EnemyCharacter_3;
+		pools.enemyBulletSpriteObject = Array.ConvertAll(new[] { "EnemyBulletType1", "EnemyBulletType2" }, n => Prefab(n, typeof(EnemyBulletSpriteObject)));
+		for (int e = 0; e < 2; e++) pools.enemyBulletSpriteObject[e].GetComponent<EnemyBulletSpriteObject>()._enemyBulletCharacterType = (EnemyBulletSpriteObject.EnemyBulletCharacterType)(e + 1);
+		pools.meteorBulletObject = new[] { Prefab("MeteorBulletObject", typeof(MeteorBulletObject)), Prefab("MeteorWaningObject", typeof(MeteorWaningObject)) };
+		pools.trapBulletObject = new[] { Prefab("TrapBulletObject", typeof(TrapBulletObject)) };
+		pools.dropCoinObjectSet = Array.ConvertAll(new[] { "100", "101", "200", "201", "202" },
+			n => PatternSet("DropCoinObjectSet" + n, typeof(DropCoinObjectSet), typeof(CoinPatternObject), typeof(CoinPatternObject), typeof(CoinPatternObject)));
+		pools.enemy3SpriteObjectCreateNumber = pools.enemyBulletSpriteObjectCreateNumber = pools.meteorBulletObjectCreateNumber = pools.trapBulletObjectCreateNumber =
+			pools.dropCoinObjectSetCreateNumber = 1;
 		pools.bossEnemyObject = new[] { Prefab("Boss1EnemyObject", typeof(Boss1EnemyObject)), Prefab("Boss2EnemyObject", typeof(Boss2EnemyObject)),
 			Prefab("Boss3EnemyObject", typeof(Boss3EnemyObject)), Prefab("Boss4EnemyObject", typeof(Boss4EnemyObject)) };
 		for (int b = 0; b < 4; b++) pools.bossEnemyObject[b].GetComponent<BossEnemyObject>()._bossEnemyObjectType = (BossEnemyObject.BossEnemyObjectType)(b + 1);
@@ -153,7 +170,8 @@ public static partial class Scenes
 			pools.BossEnemyBulletSpriteObject2CreateNumber = pools.BossEnemyBulletSpriteObject3CreateNumber = 2;
 	}
 
-	// A pattern set prefab: the set's script and one child per pattern object (coins of each kind, items, fever items, traps of kind 0 on).
+	// A pattern set prefab: the set's script and one child per pattern object (coins of each kind, random item boxes, fever
+	// items, traps of kind 0 on, enemies 1 and 2, holes, meteors).
 	static GameObject PatternSet(string name, Type set, params Type[] objects)
 	{
 		GameObject g = Prefab(name, set);
@@ -166,9 +184,14 @@ public static partial class Scenes
 			o.transform.localScale = new Vector3(0.2f, 0.2f, 1f);
 			PatternObject po = o.GetComponent<PatternObject>();
 			if (po is CoinBasePatternObject) ((CoinBasePatternObject)po)._coinObjectType = (CoinBasePatternObject.CoinObjectType)(i + 1);
-			if (po is ItemPatternObejct) po.patternObjectType = PatternObject.PatternObjectType.ITEM;
+			if (po is ItemPatternObejct) { po.patternObjectType = PatternObject.PatternObjectType.ITEM; ((ItemBasePatternObejct)po)._itemObjectType = ItemBasePatternObejct.ItemObjectType.RandomItemBox; }
 			if (po is ItemFeverPatternObejct) { po.patternObjectType = PatternObject.PatternObjectType.F_ITEM; ((ItemBasePatternObejct)po)._itemObjectType = ItemBasePatternObejct.ItemObjectType.FeverItem1; }
 			if (po is TrapBasePatternObject) ((TrapBasePatternObject)po)._trapObjectType = (TrapBasePatternObject.TrapObjectType)i;
+			if (po is EnemyBaseObject)
+			{
+				po.patternObjectType = PatternObject.PatternObjectType.ENEMY;
+				((EnemyBaseObject)po)._enemyCharacterType = po is Enemy1Object ? EnemyBaseObject.EnemyCharacterType.EnemyCharacter_1 : EnemyBaseObject.EnemyCharacterType.EnemyCharacter_2;
+			}
 		}
 		return g;
 	}

@@ -60,6 +60,8 @@ public class RunTests
 
 	static string Label(string name) { return Engine.FindAll<UILabel>().Find(l => l.name == name).text; }
 
+	static bool OnScreen(Component c) { return c != null && Camera.main.WorldToScreenPoint(c.transform.position).x < Screen.width; }
+
 	// A bullet from the pool, fired by the fire button, strong enough to break what it hits.
 	static Collider Shoot(Harness h, GameManager gm)
 	{
@@ -141,11 +143,30 @@ public class RunTests
 			GameManager gm = Run(h);
 			h.Until(() => Engine.FindAll<CoinPatternObject>().Count >= 4, 20);
 			Collider body = Body.GetComponent<Collider>();
+			MainCharacter mc = Find<MainCharacter>();
+			// The magnet item's field (the character's skill object 3, tagged FX_MAGNET) draws the gold coin: its magnet
+			// coin flies to the character and pays when it touches it.
+			Collider field = mc.skillList[2].AddComponent<Collider>();
+			field.tag = "FX_MAGNET";
+			Engine.FindAll<CoinPatternObject>()[0].gameObject.SendMessage("OnTriggerEnter", field);
+			CoinMagnetSpriteObject drawn = Find<CoinMagnetSpriteObject>();
+			Engine.Run(0.5f);
+			Assert.True(drawn.transform.position == mc.transform.position);
+			drawn.gameObject.SendMessage("OnTriggerEnter", body);
+			Assert.Equal(3, gm.Coin);
 			foreach (CoinPatternObject coin in Engine.FindAll<CoinPatternObject>())
 				if (coin._coinObjectType != CoinBasePatternObject.CoinObjectType.UpgradeStone) coin.gameObject.SendMessage("OnTriggerEnter", body);
 			Assert.Equal(3 + 2 + 1 + 10, gm.Coin);
 
-			MainCharacter mc = Find<MainCharacter>();
+			// The item box, touched: its item acts, its icon flies off and the box is gone.
+			h.Until(() => Find<ItemPatternObejct>() != null, 20);
+			ItemPatternObejct box = Find<ItemPatternObejct>();
+			box.gameObject.SendMessage("OnTriggerEnter", body);
+			Assert.Contains(true, mc.skillValue);
+			Engine.Run(0.2f);
+			Assert.False(box.gameObject.activeSelf);
+			Assert.NotNull(Find<ItemIconSpriteObject>());
+
 			for (int item = 1; item <= 3; item++) Body.OnItemUpdate(item);
 			Assert.True(mc.skillValue[1] && mc.skillValue[2] && mc.skillValue[3]);
 			Body.OnItemUpdate(4);
@@ -173,7 +194,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void ShotTrapsScoreWithComboAndTheirEffectsAreAllCleared()
+	public void ShotTrapsAndEnemiesScoreWithComboAndTrapEffectsAreAllCleared()
 	{
 		using (var h = new Harness())
 		{
@@ -191,11 +212,52 @@ public class RunTests
 			Find<GamePatternManager>().DestroyCurrentPatternObjects(0);
 			Assert.Empty(Engine.FindAll<SYScoreTextMesh>());
 			Assert.Empty(Engine.FindAll<RollingEffectObject>());
+
+			// The set's enemies 1 and 2, then enemy 3, who comes in as the set leaves the screen.
+			float score = gm.Score, weight = Managers.Balance.GameManagerInfo.WeightEnemyScore / 100f;
+			foreach (Func<Component> enemy in new Func<Component>[] { Find<Enemy1Object>, Find<Enemy2Object>, Find<Enemy3SpriteObject> })
+			{
+				h.Until(() => OnScreen(enemy()), 20);
+				enemy().gameObject.SendMessage("OnTriggerEnter", Shoot(h, gm));
+				Engine.Run(0.5f);
+			}
+			Assert.Null(Find<EnemyBaseObject>());
+			Assert.Null(Find<Enemy3SpriteObject>());
+			float[] enemyScore = Managers.Balance.Score.EnemyScore;
+			Assert.Equal(score + enemyScore[0] * (1 + 2 * weight) + enemyScore[1] * (1 + 3 * weight) + enemyScore[2] * (1 + 4 * weight), gm.Score);
+			Assert.Equal(5, gm.Combo);
 		}
 	}
 
 	[Fact]
-	public void BossShotDownPays400()
+	public void EnemiesAndMeteorsHurtAndAHoleDropsTheCharacter()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h);
+			Collider body = Body.GetComponent<Collider>();
+			h.Until(() => OnScreen(Find<Enemy1Object>()), 20);
+			float hp = gm.CharacterCurrentHealth;
+			Find<Enemy1Object>().gameObject.SendMessage("OnTriggerEnter", body);
+			Assert.Equal(hp - Managers.Balance.Balance.TrapEnemyDataValue.EnemyDamage[0, 0], gm.CharacterCurrentHealth);
+
+			// The meteor set's meteor is launched as it comes onto the screen.
+			h.Until(() => Find<MeteorBulletObject>() != null, 20);
+			hp = gm.CharacterCurrentHealth;
+			Find<MeteorBulletObject>().gameObject.SendMessage("OnTriggerEnter", body);
+			Assert.Equal(hp - gm.CharacterMaxHealth * Managers.Balance.GameManagerInfo.MeteorDamagePercent / 100f, gm.CharacterCurrentHealth);
+
+			MainCharacter mc = Find<MainCharacter>();
+			Assert.Equal(MainCharacter.CharacterState.Run, mc.characterState);
+			Find<HolePatternObject>().gameObject.SendMessage("OnTriggerStay", body);
+			Assert.Equal(MainCharacter.CharacterState.Drop, mc.characterState);
+			h.Until(() => Managers.Popup.popupRevive.gameObject.activeSelf, 10);
+			Assert.Equal(GameManager.GameState.ReviveReady, gm.gameState);
+		}
+	}
+
+	[Fact]
+	public void BossShotDownPays400AndDropsCoins()
 	{
 		using (var h = new Harness())
 		{
@@ -209,6 +271,11 @@ public class RunTests
 			h.Until(() => gm.KillBoss1 == 1, 5);
 			Assert.Equal(GameManager.GameState.Playing, gm.gameState);
 			Assert.Equal(Managers.Balance.Score.BossScore[0], gm.Score);
+			// Its coin set (a gold, a silver and a bronze coin) flies out where it fell; the character collects it.
+			DropCoinObjectSet drop = Find<DropCoinObjectSet>();
+			Engine.Run(0.2f);
+			foreach (CoinPatternObject coin in drop.GetComponentsInChildren<CoinPatternObject>()) coin.gameObject.SendMessage("OnTriggerEnter", Body.GetComponent<Collider>());
+			Assert.Equal(3 + 2 + 1, gm.Coin);
 		}
 	}
 
