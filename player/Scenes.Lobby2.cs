@@ -7,11 +7,11 @@ public static partial class Scenes
 	{
 		RankingManager rm = rankingUI.GetComponent<RankingManager>();
 		// The prize draw stays on; its intro and main panels open and close. Three boxes and three prizes; its
-		// Animation plays the clips pickAnimation (the boxes mixed) and pickAnimationTouch (the touched box opened,
-		// its events at its start and end).
+		// Animation plays the clips pickAnimation (the boxes mixed: the middle one shown open, closed, then the boxes
+		// enabled) and pickAnimationTouch (the touched box opened), each with its events spread from its start to its end.
 		PickUI pick = (PickUI)Child(rm, "pickUI", PopupDelegate.type.PickUI);
 		Animation clips = pick.gameObject.AddComponent<Animation>();
-		clips.AddClip(Clip(1.5f), "pickAnimation");
+		clips.AddClip(Clip(1.5f, "AnimationSetItem", "AnimationCloseBox", "AnimationMixEnd"), "pickAnimation");
 		clips.AddClip(Clip(1f, "Animation_pickAnimationTouchStart", "Animation_pickAnimationTouchEnd"), "pickAnimationTouch");
 		pick.itemSpriteList = Parts<UISprite>(pick, "itemSprite", 3);
 		pick.itemLabelList = Parts<UILabel>(pick, "itemLabel", 3);
@@ -34,13 +34,12 @@ public static partial class Scenes
 		popup.ImgGrade = Parts<UISprite>(popup, "ImgGrade", 5);
 	}
 
-	// A clip of `length` seconds with an event at its start and one at its end.
-	static AnimationClip Clip(float length, string start = null, string end = null)
+	// A clip of `length` seconds whose events come at even steps from its start to its end.
+	static AnimationClip Clip(float length, params string[] events)
 	{
 		AnimationClip clip = new AnimationClip();
 		clip.SetCurve("", typeof(Transform), "localPosition.x", AnimationCurve.Linear(0f, 0f, length, 0f));
-		if (start != null) clip.AddEvent(new AnimationEvent { functionName = start, time = 0f });
-		if (end != null) clip.AddEvent(new AnimationEvent { functionName = end, time = length });
+		for (int i = 0; i < events.Length; i++) clip.AddEvent(new AnimationEvent { functionName = events[i], time = length * i / (events.Length - 1) });
 		return clip;
 	}
 

@@ -2,6 +2,7 @@
 // spawns are built once as Resources.Load gives them (outside the scene, supplying what is asked for), each
 // with the scripts, pool name and tags that the code reads from it.
 using System;
+using System.Linq;
 using UnityEngine;
 using SmoothMoves;
 
@@ -142,15 +143,22 @@ public static partial class Scenes
 		pools.coinMagnetSpriteObject = Array.ConvertAll(new[] { "CoinMagnetGold", "CoinMagnetSilver", "CoinMagnetBronze", "CoinMagnetKing", "Magnet_UpgradeStone" }, n => Prefab(n, typeof(CoinMagnetSpriteObject)));
 		for (int c = 0; c < 5; c++) pools.coinMagnetSpriteObject[c].GetComponent<CoinMagnetSpriteObject>()._coinObjectType = (CoinMagnetSpriteObject.CoinObjectType)(c + 1);
 		pools.coinMagnetSpriteObjectCreateNumber = 1;
-		// Enemy 3 and the enemies' bullets, the meteor and its warning mark, boss 3's trap bullet, the boss kill's coin sets.
+		// Enemy 3 and the enemies' bullets, the meteor and its warning mark, boss 3's trap bullet, the kills' coin sets.
 		pools.enemy3SpriteObject = Prefab("Enemy3SpriteObject", typeof(Enemy3SpriteObject));
 		pools.enemy3SpriteObject.GetComponent<Enemy3SpriteObject>()._enemyCharacterType = EnemyBaseSpriteObject.EnemyCharacterType.EnemyCharacter_3;
 		pools.enemyBulletSpriteObject = Array.ConvertAll(new[] { "EnemyBulletType1", "EnemyBulletType2" }, n => Prefab(n, typeof(EnemyBulletSpriteObject)));
-		for (int e = 0; e < 2; e++) pools.enemyBulletSpriteObject[e].GetComponent<EnemyBulletSpriteObject>()._enemyBulletCharacterType = (EnemyBulletSpriteObject.EnemyBulletCharacterType)(e + 1);
+		for (int e = 0; e < 2; e++)
+		{
+			EnemyBulletSpriteObject bullet = pools.enemyBulletSpriteObject[e].GetComponent<EnemyBulletSpriteObject>();
+			bullet._enemyBulletCharacterType = (EnemyBulletSpriteObject.EnemyBulletCharacterType)(e + 1);
+			bullet.moveSpeed = 2f;          // on top of the run's speed
+			bullet.initAttackDamage = 10f;  // an enemy's contact damage (EnemyDamageTable)
+		}
 		pools.meteorBulletObject = new[] { Prefab("MeteorBulletObject", typeof(MeteorBulletObject)), Prefab("MeteorWaningObject", typeof(MeteorWaningObject)) };
 		pools.trapBulletObject = new[] { Prefab("TrapBulletObject", typeof(TrapBulletObject)) };
-		pools.dropCoinObjectSet = Array.ConvertAll(new[] { "100", "101", "200", "201", "202" },
-			n => PatternSet("DropCoinObjectSet" + n, typeof(DropCoinObjectSet), typeof(CoinPatternObject), typeof(CoinPatternObject), typeof(CoinPatternObject)));
+		// An enemy's (1-3) or a boss's (100-202) set: a gold, a silver and a bronze coin; its x2 form, for the double-coin booster, twice that.
+		pools.dropCoinObjectSet = Array.ConvertAll(new[] { "1", "2", "3", "100", "101", "200", "201", "202" }.SelectMany(n => new[] { n, n + "x2" }).ToArray(),
+			n => PatternSet("DropCoinObjectSet" + n, typeof(DropCoinObjectSet), Array.ConvertAll(new int[n.EndsWith("x2") ? 6 : 3], c => typeof(CoinPatternObject))));
 		pools.enemy3SpriteObjectCreateNumber = pools.enemyBulletSpriteObjectCreateNumber = pools.meteorBulletObjectCreateNumber = pools.trapBulletObjectCreateNumber =
 			pools.dropCoinObjectSetCreateNumber = 1;
 		pools.bossEnemyObject = new[] { Prefab("Boss1EnemyObject", typeof(Boss1EnemyObject)), Prefab("Boss2EnemyObject", typeof(Boss2EnemyObject)),
@@ -170,8 +178,8 @@ public static partial class Scenes
 			pools.BossEnemyBulletSpriteObject2CreateNumber = pools.BossEnemyBulletSpriteObject3CreateNumber = 2;
 	}
 
-	// A pattern set prefab: the set's script and one child per pattern object (coins of each kind, random item boxes, fever
-	// items, traps of kind 0 on, enemies 1 and 2, holes, meteors).
+	// A pattern set prefab: the set's script and one child per pattern object (coins of each kind, a drop set's in turns of
+	// gold, silver and bronze; random item boxes, fever items, traps of kind 0 on, enemies 1 and 2, holes, meteors).
 	static GameObject PatternSet(string name, Type set, params Type[] objects)
 	{
 		GameObject g = Prefab(name, set);
@@ -183,7 +191,7 @@ public static partial class Scenes
 			o.transform.localPosition = new Vector3(i * 0.5f, 0f, 0f);
 			o.transform.localScale = new Vector3(0.2f, 0.2f, 1f);
 			PatternObject po = o.GetComponent<PatternObject>();
-			if (po is CoinBasePatternObject) ((CoinBasePatternObject)po)._coinObjectType = (CoinBasePatternObject.CoinObjectType)(i + 1);
+			if (po is CoinBasePatternObject) ((CoinBasePatternObject)po)._coinObjectType = (CoinBasePatternObject.CoinObjectType)((set == typeof(DropCoinObjectSet) ? i % 3 : i) + 1);
 			if (po is ItemPatternObejct) { po.patternObjectType = PatternObject.PatternObjectType.ITEM; ((ItemBasePatternObejct)po)._itemObjectType = ItemBasePatternObejct.ItemObjectType.RandomItemBox; }
 			if (po is ItemFeverPatternObejct) { po.patternObjectType = PatternObject.PatternObjectType.F_ITEM; ((ItemBasePatternObejct)po)._itemObjectType = ItemBasePatternObejct.ItemObjectType.FeverItem1; }
 			if (po is TrapBasePatternObject) ((TrapBasePatternObject)po)._trapObjectType = (TrapBasePatternObject.TrapObjectType)i;

@@ -81,7 +81,7 @@ public static partial class Scenes
 		return go;
 	}
 
-	// The renderer's stand-in: the text of the active labels and the names of the active sprites.
+	// The renderer's stand-in: the text of the active labels, the names of the active sprites and the active textures that show an image.
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -89,6 +89,8 @@ public static partial class Scenes
 			if (!string.IsNullOrEmpty(l.text)) sb.AppendLine("label " + l.name + ": " + l.text);
 		foreach (UISprite s in Engine.FindAll<UISprite>())
 			if (!string.IsNullOrEmpty(s.spriteName)) sb.AppendLine("sprite " + s.name + ": " + s.spriteName);
+		foreach (UITexture t in Engine.FindAll<UITexture>())
+			if (t.mainTexture != null) sb.AppendLine("texture " + t.name + " of " + t.transform.parent.name);
 		return sb.ToString();
 	}
 }

@@ -275,7 +275,6 @@ public class PopupNoticeFullImage : PopupDelegate
 				
 				Managers.UserData.UserInfor = temp;
 				
-				setPopUpDelegate(Managers.Popup);
 				Managers.Popup.ShowPopupNotice_Special( Managers.UserData.UserInfor.SpecialRewardMessageList[0] );
 			}
 			

@@ -57,16 +57,17 @@ public class LobbyRewardTests
 		return u.GetProperty("Ticket").GetInt32();
 	}
 
-	// A draw paid with `price` of `paid`, then box `box` opened as the player would once the clip pickAnimation has
-	// mixed the boxes; the clip pickAnimationTouch opens it: the prize that its sprite and label show is what the
-	// server stand-in keeps.
+	// A draw (or a "more" draw) paid with `price` of `paid`: while the clip pickAnimation mixes the boxes the buttons are
+	// hidden, then the boxes open to a touch; box `box` is opened as the player would, the clip pickAnimationTouch opens
+	// it: the prize that its sprite and label show is what the server stand-in keeps.
 	static void Draw(Harness h, PickUI pick, string tap, string paid, int price, int box)
 	{
 		int had = paid == "Ticket" ? Managers.UserData.Ticket : Managers.UserData.Jewel;
 		h.Tap(tap);
-		h.Until(() => pick.mainPanel.activeSelf);
+		h.Until(() => pick.mainPanel.activeSelf && !pick.buttonSet.activeSelf);
 		Assert.Equal(had - price, Stored(h).GetProperty(paid).GetInt32());
 		h.Until(() => !pick.animation.isPlaying);
+		Assert.True(pick.boxList.All(b => b.isEnabled) && pick.localization_touchBoxLabel.gameObject.activeSelf);
 		JsonElement before = Stored(h);
 		h.Tap("OnClickBoxButton" + (box + 1));
 		string[] sprite = pick.itemSpriteList[box].spriteName.Split('_');
@@ -94,6 +95,8 @@ public class LobbyRewardTests
 			Draw(h, pick, "OnClickNormalPick", "Ticket", 1, 1);
 			h.Tap("OnClickPickMainClose");
 			Draw(h, pick, "OnClickPremiumPick", "Jewel", 10, 0);
+			Managers.UserData.Jewel += 5;
+			Draw(h, pick, "OnClickMorePick", "Jewel", 5, 2);
 		}
 	}
 
@@ -308,6 +311,11 @@ public class LobbyRewardTests
 			Assert.Equal(coin + 1000, Num(Stored(h), "Coin"));
 			Assert.True(Managers.Popup.popupReward.gameObject.activeSelf);
 			Assert.Equal("Event reward: 1,000 coins", Managers.Popup.popupReward.contentsLabel.text);
+			// Its OK, then the cross notice closed: the full notice closes and the title shows the image notice.
+			Ok(h, "Event reward: 1,000 coins");
+			LobbyTests.Press(Managers.Popup.popupFullNotice, "OnClickClose");
+			Assert.False(Managers.Popup.popupFullNotice.gameObject.activeSelf);
+			Assert.True(Managers.Popup.popupNotice.gameObject.activeSelf);
 
 			coin = TapEventLink(h);   // ALREADY_REWARDED: the link opens, nothing more
 			Assert.Equal(coin, Num(Stored(h), "Coin"));

@@ -1,6 +1,7 @@
 // Jobs B.9-23: a run in MainGame / HardGame, played through GameManager as the scene table builds it, and the
 // tutorial run's end in GameTutorial. Collisions are sent as the physics engine would send them.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using SmoothMoves;
@@ -70,6 +71,19 @@ public class RunTests
 		BulletObject b = Engine.FindAll<BulletObject>()[0];
 		b.BulletDamage = 100000f;
 		return b.GetComponent<Collider>();
+	}
+
+	// The coin set that a kill drops, flying out where the kill fell: the character collects its coins; returns what they paid.
+	static int Collect(Harness h, GameManager gm, Action kill)
+	{
+		int coin = gm.Coin;
+		List<DropCoinObjectSet> before = Engine.FindAll<DropCoinObjectSet>();
+		kill();
+		DropCoinObjectSet drop = null;
+		h.Until(() => (drop = Engine.FindAll<DropCoinObjectSet>().Find(d => !before.Contains(d))) != null, 5);
+		Engine.Run(0.2f);
+		foreach (CoinPatternObject c in drop.GetComponentsInChildren<CoinPatternObject>()) c.gameObject.SendMessage("OnTriggerEnter", Body.GetComponent<Collider>());
+		return gm.Coin - coin;
 	}
 
 	static JsonElement Stored(Harness h)
@@ -213,13 +227,14 @@ public class RunTests
 			Assert.Empty(Engine.FindAll<SYScoreTextMesh>());
 			Assert.Empty(Engine.FindAll<RollingEffectObject>());
 
-			// The set's enemies 1 and 2, then enemy 3, who comes in as the set leaves the screen.
+			// The set's enemies 1 and 2, then enemy 3, who comes in as the set leaves the screen; each kill drops a gold, a
+			// silver and a bronze coin.
 			float score = gm.Score, weight = Managers.Balance.GameManagerInfo.WeightEnemyScore / 100f;
 			foreach (Func<Component> enemy in new Func<Component>[] { Find<Enemy1Object>, Find<Enemy2Object>, Find<Enemy3SpriteObject> })
 			{
 				h.Until(() => OnScreen(enemy()), 20);
-				enemy().gameObject.SendMessage("OnTriggerEnter", Shoot(h, gm));
-				Engine.Run(0.5f);
+				Assert.Equal(3 + 2 + 1, Collect(h, gm, () => enemy().gameObject.SendMessage("OnTriggerEnter", Shoot(h, gm))));
+				Engine.Run(0.3f);
 			}
 			Assert.Null(Find<EnemyBaseObject>());
 			Assert.Null(Find<Enemy3SpriteObject>());
@@ -241,6 +256,18 @@ public class RunTests
 			Find<Enemy1Object>().gameObject.SendMessage("OnTriggerEnter", body);
 			Assert.Equal(hp - Managers.Balance.Balance.TrapEnemyDataValue.EnemyDamage[0, 0], gm.CharacterCurrentHealth);
 
+			// Enemy 2 fires as it comes near; its bullet, faster than the run, reaches the character and hurts.
+			EnemyBulletSpriteObject bullet = null;
+			h.Until(() => (bullet = Find<EnemyBulletSpriteObject>()) != null, 20);
+			Transform enemy2 = Find<Enemy2Object>().transform;
+			float gap = enemy2.position.x - bullet.transform.position.x;
+			h.Until(() => bullet.transform.position.x <= body.transform.position.x, 10);
+			Assert.True(enemy2.position.x - bullet.transform.position.x > gap);
+			hp = gm.CharacterCurrentHealth;
+			bullet.gameObject.SendMessage("OnTriggerEnter", body);
+			Assert.True(bullet.initAttackDamage > 0);
+			Assert.Equal(hp - bullet.initAttackDamage, gm.CharacterCurrentHealth);
+
 			// The meteor set's meteor is launched as it comes onto the screen.
 			h.Until(() => Find<MeteorBulletObject>() != null, 20);
 			hp = gm.CharacterCurrentHealth;
@@ -257,25 +284,26 @@ public class RunTests
 	}
 
 	[Fact]
-	public void BossShotDownPays400AndDropsCoins()
+	public void BossShotDownPays400AndDropsCoinsTwiceWithTheDoubleCoinBooster()
 	{
 		using (var h = new Harness())
 		{
-			GameManager gm = Run(h);
-			h.Until(() => gm.gameState == GameManager.GameState.BossTime, 60);
-			Boss1EnemyObject boss = Find<Boss1EnemyObject>();
-			BoneAnimation bones = boss.GetComponentInChildren<BoneAnimation>();
-			h.Until(() => bones.IsPlaying("IdleAction") && Camera.main.WorldToScreenPoint(boss.transform.position).x < Screen.width, 20);
-			Engine.Run(3);
-			bones.RaiseColliderTrigger(new ColliderTriggerEvent { triggerType = ColliderTriggerEvent.TRIGGER_TYPE.Enter, otherCollider = Shoot(h, gm) });
-			h.Until(() => gm.KillBoss1 == 1, 5);
-			Assert.Equal(GameManager.GameState.Playing, gm.gameState);
-			Assert.Equal(Managers.Balance.Score.BossScore[0], gm.Score);
-			// Its coin set (a gold, a silver and a bronze coin) flies out where it fell; the character collects it.
-			DropCoinObjectSet drop = Find<DropCoinObjectSet>();
-			Engine.Run(0.2f);
-			foreach (CoinPatternObject coin in drop.GetComponentsInChildren<CoinPatternObject>()) coin.gameObject.SendMessage("OnTriggerEnter", Body.GetComponent<Collider>());
-			Assert.Equal(3 + 2 + 1, gm.Coin);
+			foreach (int booster in new[] { 0, 1 })
+			{
+				GameManager gm = Run(h, beforeRun: () => Managers.UserData.CurrentShopItem = new[] { booster, 0, 0, 0, 0, 0 });
+				h.Until(() => gm.gameState == GameManager.GameState.BossTime, 60);
+				Boss1EnemyObject boss = Find<Boss1EnemyObject>();
+				BoneAnimation bones = boss.GetComponentInChildren<BoneAnimation>();
+				h.Until(() => bones.IsPlaying("IdleAction") && Camera.main.WorldToScreenPoint(boss.transform.position).x < Screen.width, 20);
+				Engine.Run(3);
+				// Its coin set (a gold, a silver and a bronze coin; twice that with the booster) flies out where it fell.
+				int paid = Collect(h, gm, () => bones.RaiseColliderTrigger(new ColliderTriggerEvent { triggerType = ColliderTriggerEvent.TRIGGER_TYPE.Enter, otherCollider = Shoot(h, gm) }));
+				Assert.Equal(1, gm.KillBoss1);
+				Assert.Equal(GameManager.GameState.Playing, gm.gameState);
+				Assert.Equal(Managers.Balance.Score.BossScore[0], gm.Score);
+				Assert.Equal((3 + 2 + 1) * (1 + booster), paid);
+				Engine.Reset();
+			}
 		}
 	}
 
