@@ -158,7 +158,7 @@ public static partial class Scenes
 		pools.trapBulletObject = new[] { Prefab("TrapBulletObject", typeof(TrapBulletObject)) };
 		// An enemy's (1-3) or a boss's (100-202) set: a gold, a silver and a bronze coin; its x2 form, for the double-coin booster, twice that.
 		pools.dropCoinObjectSet = Array.ConvertAll(new[] { "1", "2", "3", "100", "101", "200", "201", "202" }.SelectMany(n => new[] { n, n + "x2" }).ToArray(),
-			n => PatternSet("DropCoinObjectSet" + n, typeof(DropCoinObjectSet), Array.ConvertAll(new int[n.EndsWith("x2") ? 6 : 3], c => typeof(CoinPatternObject))));
+			n => PatternSet("DropCoinObjectSet" + n, typeof(DropCoinObjectSet), Enumerable.Repeat(typeof(CoinPatternObject), n.EndsWith("x2") ? 6 : 3).ToArray()));
 		pools.enemy3SpriteObjectCreateNumber = pools.enemyBulletSpriteObjectCreateNumber = pools.meteorBulletObjectCreateNumber = pools.trapBulletObjectCreateNumber =
 			pools.dropCoinObjectSetCreateNumber = 1;
 		pools.bossEnemyObject = new[] { Prefab("Boss1EnemyObject", typeof(Boss1EnemyObject)), Prefab("Boss2EnemyObject", typeof(Boss2EnemyObject)),
