@@ -63,7 +63,7 @@ public class BestScoreManager : PopupDelegate {
 		
 		int _randomNum = bestScoreRewardList.Count - 1;
 		int _maxNum = GetProbabilityValue(_randomNum) + 1;
-		int _number = Random.Range(0, _maxNum);
+		int _number = Random.Range(1, _maxNum);
 		
 		int itemLocation = GetItemIndex (_number);
 		
