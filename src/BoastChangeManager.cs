@@ -20,6 +20,8 @@ public class BoastChangeManager : PopupDelegate {
 	public UITexture			imgFriendImg;					// 친구 이미지
 	
 	Texture2D					mTex;	
+	Texture2D					mMyTex;
+	Texture2D					mFriendTex;
 	
 	int beforeRank;
 	
@@ -222,10 +224,12 @@ public class BoastChangeManager : PopupDelegate {
 		
 		yield return www;
 		
-		mTex = www.texture;			
+		Texture2D tex = string.IsNullOrEmpty(www.error) ? www.texture : null;			
 		
-		if (mTex != null){
-			imgMyImg.mainTexture 	= mTex;	
+		if (tex != null){
+			imgMyImg.mainTexture 	= tex;	
+			if (mMyTex != null) Destroy(mMyTex);
+			mMyTex = tex;
 		}
 		
 		www.Dispose();		
@@ -241,10 +245,12 @@ public class BoastChangeManager : PopupDelegate {
 		
 		yield return www;
 		
-		mTex = www.texture;	
+		Texture2D tex = string.IsNullOrEmpty(www.error) ? www.texture : null;	
 		
-		if (mTex != null){
-			imgFriendImg.mainTexture = mTex;	
+		if (tex != null){
+			imgFriendImg.mainTexture = tex;	
+			if (mFriendTex != null) Destroy(mFriendTex);
+			mFriendTex = tex;
 		}
 		
 		www.Dispose();		
@@ -254,6 +260,8 @@ public class BoastChangeManager : PopupDelegate {
 	
 	void OnDestroy () {
 		if(mTex != null) Destroy(mTex);
+		if(mMyTex != null) Destroy(mMyTex);
+		if(mFriendTex != null) Destroy(mFriendTex);
 	}	
 	
 	// 응답 완료
