@@ -165,7 +165,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 	
 	// RemoveAttackBulletObjects method
 	public override void RemoveAttackBulletObjects() {
-		base.EscapeEnemyObject();
+		base.RemoveAttackBulletObjects();
 		if(_bossEnemyFireBulletSpriteObject != null) {
 			_bossEnemyFireBulletSpriteObject.EnemyBulletDeadAction();
 			_bossEnemyFireBulletSpriteObject = null;
@@ -582,7 +582,7 @@ public class Boss1EnemyObject : BossEnemyObject {
 		if(_bossEnemyObjectType == BossEnemyObjectType.Boss2Enemy) yield break;
 		
 		_isDamageEnable = true;
-		_isAttackChargingStartEnd = false;
+		_isAttackStartEnd = false;
 		if(!_animation.IsPlaying("AttackStart")) _animation.Play("AttackStart");
 
 		float attackTime = 0.0f;
