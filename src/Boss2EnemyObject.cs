@@ -117,7 +117,7 @@ public class Boss2EnemyObject : BossEnemyObject
 	
 	public override void RemoveAttackBulletObjects()
 	{
-		base.EscapeEnemyObject();
+		base.RemoveAttackBulletObjects();
 	}
 	
 	public override void DamageBossEnemyObject(bool isDead)
