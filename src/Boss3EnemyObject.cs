@@ -133,7 +133,7 @@ public class Boss3EnemyObject : BossEnemyObject
 
 	public override void RemoveAttackBulletObjects ()
 	{
-		base.EscapeEnemyObject ();
+		base.RemoveAttackBulletObjects ();
 	}
 
 	public override void DamageBossEnemyObject (bool isDead)
