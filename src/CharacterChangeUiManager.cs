@@ -730,11 +730,14 @@ public class CharacterChangeUiManager : PopupDelegate {
 	}
 	
 	/// <summary>
-	/// Only the upgrade popup is hidden here; other popup types are left open.
+	/// Only the upgrade popup is hidden here, and the shown card's animation starts again; other popup types are left open.
 	/// </summary>
 	protected override void OnCancel (PopupDelegate pd) {
-		if(pd.popupType == PopupDelegate.type.UpgradeCharacter)
+		if(pd.popupType == PopupDelegate.type.UpgradeCharacter) {
 			pd.gameObject.SetActive(false);
+			if(SelectedCharacterHistoryNum == buttonCharacterNum)
+				characterBoneAni.StartAnimation();
+		}
 	}
 	
 	protected override void OnOk (PopupDelegate pd) {
@@ -758,13 +761,15 @@ public class CharacterChangeUiManager : PopupDelegate {
 	
 	/// <summary>
 	/// After a purchase, the bought character's index from PopupBuyCharacter starts its animation;
-	/// an upgrade popup is just hidden. Both cases then run OnRefresh.
+	/// an upgrade popup is hidden and the shown card's animation starts again. Both cases then run OnRefresh.
 	/// </summary>
 	protected override void OnComplete(PopupDelegate obj) {
 		if(obj.PopupType == PopupDelegate.type.BuyCharacter) {
 			playSelectedCharacterBoneAni(obj.GetComponent<PopupBuyCharacter>().ThisPrice.Index);
 		} else if(obj.PopupType == PopupDelegate.type.UpgradeCharacter) {
 			obj.gameObject.SetActive(false);
+			if(SelectedCharacterHistoryNum == buttonCharacterNum)
+				characterBoneAni.StartAnimation();
 		}
 		
 		OnRefresh();
@@ -828,6 +833,8 @@ public class CharacterChangeUiManager : PopupDelegate {
 			CharacterList = Managers.UserData.CharacterList;
 			CharacterLevelList = Managers.UserData.CharacterLevelList;
 			CharacterNum = Managers.UserData.CurrentCharacter;
+			CurrentHealth = Managers.UserData.CurrentHealth;
+			CurrentItemBuff = Managers.UserData.CurrentItemBuff;
 			coin = Managers.UserData.Coin.NextE(Constants.DefalutAppName);
 			jewel = Managers.UserData.Jewel.NextE(Constants.DefalutAppName);
 		}
