@@ -21,6 +21,7 @@ public class CharacterJump2ApriteObject : DHPoolGameObject
 		if(!_tk2dAnimatedSprite.IsPlaying("char_effect_jump2"))
 		{			
 			_tk2dAnimatedSprite.Play("char_effect_jump2");
+			_tk2dAnimatedSprite.animationCompleteDelegate -= DestoryThisObject;
 			_tk2dAnimatedSprite.animationCompleteDelegate += DestoryThisObject;
 		}	
 	}
