@@ -659,7 +659,7 @@ public class DataStream
 		clsReturn.init();
 		string sendMode = "setHubAutoLogin";
 
-		string url = string.Format("{0}?loginid={1}&loginpw={2}", URL_HUB_AUTOLOGIN, KakaoMyInfo.Instance.myInfo.hub_id, KakaoMyInfo.Instance.myInfo.hub_pwd);
+		string url = string.Format("{0}?loginid={1}&loginpw={2}", URL_HUB_AUTOLOGIN, WWW.EscapeURL(KakaoMyInfo.Instance.myInfo.hub_id), WWW.EscapeURL(KakaoMyInfo.Instance.myInfo.hub_pwd));
 		
 		addMessageBuffer("REQUEST MODE : " + sendMode);
 		addMessageBuffer("REQUEST HEADER : " + header);
@@ -858,6 +858,22 @@ public class DataStream
 						_dataStreamManagerErrorDelegate(sendMode, 231);
 				}
 			}
+			else
+			{
+				// 실패..
+				if(clsReturn.error_msg == "TIME_ERROR")
+				{
+					Managers.Popup.ShowPopupCommonOk(PopupCommonOk.CommonType.NetworkTimeError);
+					
+					if(_dataStreamManagerErrorDelegate != null)
+						_dataStreamManagerErrorDelegate(sendMode, 1133);
+				}
+				else
+				{
+					if(_dataStreamManagerErrorDelegate != null)
+						_dataStreamManagerErrorDelegate(sendMode, 211);
+				}
+			}
 		}
 		else
 		{
@@ -966,6 +982,8 @@ public class DataStream
 					if(_dataStreamManagerErrorDelegate != null)
 						_dataStreamManagerErrorDelegate(sendMode, 1133);
 				}
+				else if(_dataStreamManagerErrorDelegate != null)
+					_dataStreamManagerErrorDelegate(sendMode, 611);
 			
 			}
 		}
