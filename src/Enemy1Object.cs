@@ -69,9 +69,9 @@ public class Enemy1Object : EnemyBaseObject
             // Attack is entered on the first hit against the player and held until the enemy dies
             // or is reset, so one enemy hurts the player at most once; an unbeatable player who is
             // not giant passes through with no effect either way.
-            if (_enemyState != EnemyState.Attack)
+            MainCharacterBody _mcb = coll.GetComponent<MainCharacterBody>();
+            if (_mcb.IsGiant == true || _enemyState != EnemyState.Attack)
             {
-                MainCharacterBody _mcb = coll.GetComponent<MainCharacterBody>();
                 if (_mcb.IsGiant == true)
                 {
                     StopCoroutine("Damaged");
