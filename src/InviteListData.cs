@@ -176,15 +176,18 @@ public class InviteListData : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Waits for the download, shows the texture if one came back, then disposes the request;
+	/// Waits for the download and, if it succeeded, shows its texture in place of the one before, which it destroys;
 	/// mTexPro keeps the texture so OnDestroy can destroy it.
 	/// </summary>
 	public IEnumerator UserImageLoading()
     {
         WWW www = new WWW(profile_image_url);
         yield return www;
-		mTexPro = www.texture;
-		if(mTexPro != null) userImg.mainTexture = mTexPro;
+		if(string.IsNullOrEmpty(www.error)) {
+			if(mTexPro != null) Destroy(mTexPro);
+			mTexPro = www.texture;
+			if(mTexPro != null) userImg.mainTexture = mTexPro;
+		}
 		www.Dispose();
     }
 	
