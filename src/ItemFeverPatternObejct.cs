@@ -3,6 +3,8 @@ using System.Collections;
 
 public class ItemFeverPatternObejct : ItemBasePatternObejct 
 {
+	private bool _isRandomFever = false;
+
 	// Use this for initialization
 	void Start() 
 	{
@@ -54,8 +56,9 @@ public class ItemFeverPatternObejct : ItemBasePatternObejct
 		{
 			_itemObjectType = ItemObjectType.FeverItem1;
 		}
-		else if (_itemObjectType == ItemObjectType.RandomFeverItem || _itemObjectType == ItemObjectType.Item_None)
+		else if (_isRandomFever || _itemObjectType == ItemObjectType.RandomFeverItem || _itemObjectType == ItemObjectType.Item_None)
 		{
+			_isRandomFever = true;
 			int _itemFeverNumber = Random.Range(0, 3);
 			if( _itemFeverNumber == 0)
 			{
