@@ -601,7 +601,7 @@ public class KakaoLeaderBoard : MonoBehaviour {
 
 	public string decodeBase64(string enc) {
 		byte[] b1 = System.Convert.FromBase64String(enc);
-		return Encoding.ASCII.GetString(b1);
+		return Encoding.UTF8.GetString(b1);
 	}
 
 }
