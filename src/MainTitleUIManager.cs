@@ -512,7 +512,7 @@ public class MainTitleUIManager : PopupDelegate
 		            return;
 		        }
 		    }
-		    if (version.CompareTo(initVersion) >= 0)
+		    if (CompareVersion(version, initVersion) >= 0)
 		    {
 			    titleAni.Play();
 			    
@@ -560,6 +560,25 @@ public class MainTitleUIManager : PopupDelegate
 		
 		Managers.Popup.ShowLoading( false);
 		Managers.Popup.ShowPopupCommonOk( PopupCommonOk.CommonType.DataNetworkError );
+	}
+	
+	static int CompareVersion( string a, string b )
+	{
+		string[] pa = a.Split( '.' );
+		string[] pb = b.Split( '.' );
+		int n = Math.Max( pa.Length, pb.Length );
+		for ( int i = 0; i < n; i++ )
+		{
+			string sa = i < pa.Length ? pa[i] : "0";
+			string sb = i < pb.Length ? pb[i] : "0";
+			int x, y;
+			int c = ( int.TryParse( sa, out x ) && int.TryParse( sb, out y ) ) ? x.CompareTo( y ) : string.CompareOrdinal( sa, sb );
+			if ( c != 0 )
+			{
+				return c;
+			}
+		}
+		return 0;
 	}
 	
 	void preLoginStart()
