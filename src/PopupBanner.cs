@@ -28,6 +28,9 @@ public class PopupBanner : PopupDelegate {
 		
 		Managers.ConnectData.InitConnect = initConnect;
 		
+		if(mTex != null) {
+			Destroy(mTex);
+		}
 		mTex = new Texture2D(640, 100);
 		
 		StartCoroutine(UserImageLoading(Managers.ConnectData.InitConnect.ImageBannerURL));
@@ -47,6 +50,9 @@ public class PopupBanner : PopupDelegate {
 		WWW www = new WWW(_url);
 		yield return www;
 		
+		if(mTex != null) {
+			Destroy(mTex);
+		}
 		mTex = www.texture;
 		
 		if(mTex != null) {
