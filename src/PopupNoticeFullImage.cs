@@ -59,6 +59,7 @@ public class PopupNoticeFullImage : PopupDelegate
 			
 			if (currentNoticeInfo.IsInitailize)
 			{
+				if (mTex != null) GameObject.Destroy (mTex);
 				mTex = new Texture2D( (int)width , (int)(height-60));
 				
 				if( currentNoticeInfo.Type == 1 )
@@ -119,6 +120,7 @@ public class PopupNoticeFullImage : PopupDelegate
 			if (currentPopupItem.PopUpIndex.Equals(string.Empty) != true 
 			    && currentPopupItem.ImageURL.Equals(string.Empty) != true) 
 			{
+				if (mTex != null) GameObject.Destroy (mTex);
 				mTex = new Texture2D( (int)width , (int)(height-60));
 				
 				Managers.UserData.PopupItemList.RemoveAt(0);
@@ -148,6 +150,7 @@ public class PopupNoticeFullImage : PopupDelegate
 		
 		yield return www;
 		
+		if (mTex != null) GameObject.Destroy (mTex);
 		mTex = www.texture;
 		
 		_mainTexture.transform.localPosition = new Vector3( 0, 30, 0);
