@@ -49,6 +49,7 @@ public class PopupNoticeImage : PopupDelegate
 		temp.EventNoticeEnable = false;
 		Managers.ConnectData.InitConnect = temp;
 
+		if (mTex != null) GameObject.Destroy (mTex);
 		mTex = new Texture2D( 750,350);
 		
 		StartCoroutine (UserImageLoading (Managers.ConnectData.InitConnect.EventNoticeImageURL));
@@ -73,6 +74,7 @@ public class PopupNoticeImage : PopupDelegate
 		temp.NoticeEnable = false;
 		Managers.ConnectData.InitConnect = temp;
 		
+		if (mTex != null) GameObject.Destroy (mTex);
 		mTex = new Texture2D( 750,350);
 		
 		StartCoroutine (UserImageLoading (Managers.ConnectData.InitConnect.NoticeImageURL));
@@ -92,6 +94,7 @@ public class PopupNoticeImage : PopupDelegate
 		
 		yield return www;
 		
+		if (mTex != null) GameObject.Destroy (mTex);
 		mTex = www.texture;
 		
 		_mainTexture.width = mTex.width; 
