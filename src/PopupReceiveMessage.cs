@@ -52,10 +52,11 @@ public class PopupReceiveMessage : PopupDelegate
 		}
 		else
 		{
-			tmpItemList = null;
+			tmpItemList = new List<GameBalanceDataManager.ReceiveMessageItem>();
 			
 			GameBalanceDataManager.ReceiveMessage temp = new GameBalanceDataManager.ReceiveMessage();
 			temp.ReceiveMessageItemList = tmpItemList;
+			Managers.Balance.UserDataExtend.ReceiveMessageData = temp;
 						
 			listIndex = 0;
 			gameObject.SetActive(false);	

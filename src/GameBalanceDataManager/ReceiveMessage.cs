@@ -2,8 +2,10 @@ using System.Collections.Generic;
 
 namespace GameBalanceDataManager
 {
+	// Items received since the last sign-in, shown when isInitialize.
 	public class ReceiveMessage
 	{
-		public List<ReceiveMessageItem> ReceiveMessageItemList;
+		public bool isInitialize;
+		public List<ReceiveMessageItem> ReceiveMessageItemList = new List<ReceiveMessageItem>();
 	}
 }

@@ -4,6 +4,6 @@ namespace GameBalanceDataManager
 	public class UserDataExtendData
 	{
 		public AttendanceData AttendanceData = new AttendanceData();
-		public ReceiveMessageData ReceiveMessageData = new ReceiveMessageData();
+		public ReceiveMessage ReceiveMessageData = new ReceiveMessage();
 	}
 }
