@@ -52,7 +52,7 @@ public class PopupRevive : PopupDelegate
 			notEnoughSet.SetActive(false);
 		}
 		
-		StartCoroutine (CountDown(Managers.Balance.GameManagerInfo.ReviveCountdown));
+		StartCoroutine ("CountDown", Managers.Balance.GameManagerInfo.ReviveCountdown);
 	}
 	
 	
