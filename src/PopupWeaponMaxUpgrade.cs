@@ -17,6 +17,8 @@ public class PopupWeaponMaxUpgrade : PopupDelegate
 	
 	private bool isSpecial;
 	
+	private bool isRetried;
+	
 	//----------------------------------------------------------------------------------
 	// 
 	//----------------------------------------------------------------------------------
@@ -65,6 +67,7 @@ public class PopupWeaponMaxUpgrade : PopupDelegate
 	public void SetDisplay_SpecialWeapon()
 	{
 		isSpecial = true;
+		isRetried = false;
 
 		int weaponid = 7;
 		
@@ -137,6 +140,12 @@ public class PopupWeaponMaxUpgrade : PopupDelegate
 	
 	protected override void DataStreamManagerErrorEventMethod(string sendMode, int state)//BaseUserDataErrorEvent
 	{
+		if( isRetried == true )
+		{
+			Managers.Popup.ShowLoading( false );
+			return;
+		}
+		isRetried = true;
 		setConnectDelegate(Managers.ConnectData);
 		Managers.ConnectData.setUserData("WeaponSpecial_7");
 		Managers.ConnectData.SendLog("WeaponSpecial_7");
