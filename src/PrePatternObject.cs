@@ -105,7 +105,8 @@ public class PrePatternObject : PatternObject {
         {
             _cpo = null;
             _go  = null;
-            patternObject.PatternObjectStateDelegate -= ToPrePatternObjectDelegate;
+            patternObject.PatternObjectStateDelegate -= PatternObjectDelegate;
+            patternObject.ToPrePatternObjectDelegate -= ToPrePatternObjectDelegate;
         }
     }
     #endregion
