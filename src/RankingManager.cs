@@ -1139,6 +1139,7 @@ public class RankingManager : PopupDelegate
         {
             if (isRewardPopupNetwork)
             {
+                isRewardPopupNetwork = false;
             }
             else
             {

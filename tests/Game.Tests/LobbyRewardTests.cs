@@ -283,6 +283,23 @@ public class LobbyRewardTests
 		}
 	}
 
+	[Fact]
+	public void RewardWhoseSaveFailsLeavesTheNextSaveToStartTheRun()
+	{
+		using (var h = new Harness())
+		{
+			Returning(h);
+			h.Server.Dispose();   // the save after the reward popup's OK fails
+			Ok(h, Managers.Language.GetTextValue("Ranking.tutorialReward"));
+			h.Until(() => !Managers.Popup.popupLoading.activeSelf);
+			h.StartServer();
+			h.Tap("OnClickGameReady");
+			Engine.Run(1);
+			LobbyTests.Press(Engine.FindAll<RankingManager>()[0].rankingItemShopManager, "OnClickGameStart");
+			h.Until(() => Managers.Popup.popupBoxOpen.gameObject.activeSelf, 10);
+		}
+	}
+
 	// Signs in; of the full-image notices that the server serves, the player closes the plain one (shown first) and taps
 	// the event notice's link (event 2: 1,000 coins, data/events.json); returns the coins held before the tap.
 	static int TapEventLink(Harness h)
