@@ -319,7 +319,7 @@ public class SYScoreTextMesh : DHPoolGameObject
 	private bool isDoubleScore = false;
 	/// <summary>
 	/// Waits one frame, then over duration seconds lerps position to 0.2 higher; the alpha lerp
-	/// from 1 to 0.2 takes the elapsed seconds as its fraction rather than changeTime.
+	/// from 1 to 0.2 takes changeTime as its fraction.
 	/// </summary>
 	IEnumerator TweenAnimation() {
 		Vector3 startPosition = _thisTransform.position;
@@ -337,7 +337,7 @@ public class SYScoreTextMesh : DHPoolGameObject
 			sumTime += Time.deltaTime;
 			changeTime = sumTime / duration;
 			_thisTransform.localPosition = Vector3.Lerp( startPosition, endPosition, changeTime );
-			textMesh.color = Color.Lerp(startColor, endColor, sumTime);
+			textMesh.color = Color.Lerp(startColor, endColor, changeTime);
 			textMesh.Commit();			
 			yield return null;
 		}
@@ -365,15 +365,15 @@ public class SYScoreTextMesh : DHPoolGameObject
 			changeTime = sumTime / duration;
 			// changeComboTime runs three times faster than changeTime, so scale grows from 0.5 to
 			// 1 over the first third of duration and then lerps back toward 0.5. With duration 1
-			// at 0.5 seconds: (1.5 − 0.333) / 2 ≈ 0.583, giving scale about 0.71.
+			// at 0.5 seconds: (1.5 − 1) / 2 = 0.25, giving scale about 0.88.
 			changeComboTime = sumTime / duration * 3f;
 			_thisTransform.localPosition = Vector3.Lerp( startPosition, endPosition, changeTime );
-			textMesh.color = Color.Lerp(startColor, endColor, sumTime);
+			textMesh.color = Color.Lerp(startColor, endColor, changeTime);
 			textMesh.Commit();
 			if(sumTime < duration / 3f){
 				_thisTransform.localScale = Vector3.Lerp( startScale, endScale, changeComboTime );
 			}else{
-				_thisTransform.localScale = Vector3.Lerp( endScale, startScale, (changeComboTime - duration / 3f)/ 2f );
+				_thisTransform.localScale = Vector3.Lerp( endScale, startScale, (changeComboTime - 1f)/ 2f );
 			}
 			yield return null;
 		}
