@@ -186,7 +186,7 @@ public class ShopMainManager : PopupDelegate {
 		}
 		
 		for(int j=0;j<localization_CoinBonusLabelList.Length;j++){
-			localization_CoinBonusLabelList[j].text = "+ "+CoinBonusList[j].ToString("#,#");	
+			localization_CoinBonusLabelList[j].text = "+ "+CoinBonusList[j].ToString("#,0");	
 		}
 		
 		string lables = tempList[0];
