@@ -32,7 +32,7 @@ public class TutorialFunction : MonoBehaviour
 	public void StartTutorial()
 	{
 		this.gameObject.SetActive(true);
-		StartCoroutine(BlinkSelectBox());
+		StartCoroutine("BlinkSelectBox");
 		StartCoroutine(FadeIn());
 	}
 
