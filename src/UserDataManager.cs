@@ -229,8 +229,8 @@ public class UserDataManager : MonoBehaviour
 			int index = CurrentWeapon;
 			int weaponlv = userInfo.WeaponLevelList[index];
 			
-			if(index > 0 && index < 5){
-				int _value = Managers.Balance.WeaponDamage.WeaponInitDamageList[index] * Managers.Balance.WeaponDamage.WeaponIncreaseDamageList[index] * (weaponlv - 1);
+			if(index >= 0 && index < 5){
+				int _value = Managers.Balance.WeaponDamage.WeaponInitDamageList[index] + Managers.Balance.WeaponDamage.WeaponIncreaseDamageList[index] * (weaponlv - 1);
 				currentWeaponDamage = LoadingWindows.NextE(_value, Constants.DefalutAppName);
 			}else if(index == 5 || index == 6){
 				int _value = Managers.Balance.WeaponDamage.WeaponInitDamageList[index] + (weaponlv - 1) * (1 + (weaponlv - 1)) * Managers.Balance.WeaponDamage.WeaponIncreaseDamageList[index] / 2;
