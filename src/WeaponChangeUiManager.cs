@@ -216,7 +216,7 @@ public class WeaponChangeUiManager : PopupDelegate
             {
                 continue;
             }
-			if (wLevleList[i] != 5)
+			if (wLevleList[i] != MaxLevel)
 			{
 				isAllMaxLeve = false;
 			}
@@ -604,38 +604,31 @@ public class WeaponChangeUiManager : PopupDelegate
 	}
 	void OnClickUpgradeButton0()
 	{
-		WeaponNum = 0;
-		UpgradeFunction(WeaponNum);
+		UpgradeFunction(0);
 	}
 	void OnClickUpgradeButton1()
 	{
-		WeaponNum = 1;
-		UpgradeFunction(WeaponNum);
+		UpgradeFunction(1);
 	}
 	void OnClickUpgradeButton2()
 	{
-		WeaponNum = 2;
-		UpgradeFunction(WeaponNum);
+		UpgradeFunction(2);
 	}
 	void OnClickUpgradeButton3()
 	{
-		WeaponNum = 3;
-		UpgradeFunction(WeaponNum);
+		UpgradeFunction(3);
 	}
 	void OnClickUpgradeButton4()
 	{
-		WeaponNum = 4;
-		UpgradeFunction(WeaponNum);
+		UpgradeFunction(4);
 	}
 	void OnClickUpgradeButton5()
 	{
-		WeaponNum = 5;
-		UpgradeFunction(WeaponNum);
+		UpgradeFunction(5);
 	}
 	void OnClickUpgradeButton6()
 	{
-		WeaponNum = 6;
-		UpgradeFunction(WeaponNum);
+		UpgradeFunction(6);
 	}
 
 	void UpgradeFunction(int _num)
