@@ -82,6 +82,8 @@ public class WebViewForGameHub : MonoBehaviour
 
 		void webViewObject_init( )
 		{
+			if (webViewObject != null)
+				Destroy( webViewObject.gameObject );
 			webViewObject = (new GameObject("WebViewObject")).AddComponent<WebViewObject>();
 			webViewShow = false;
 			
@@ -143,7 +145,8 @@ public class WebViewForGameHub : MonoBehaviour
 		
 		void OnDestroy()
 		{
-			Destroy( webViewObject );
+			if (webViewObject != null)
+				Destroy( webViewObject.gameObject );
 		}
 		
 
@@ -157,6 +160,7 @@ public class WebViewForGameHub : MonoBehaviour
 		public void Login()
 		{
 			webViewObject_init();
+			SetTitleBar();
 			moveIn = true;
 		}
 		
