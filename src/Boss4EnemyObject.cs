@@ -173,7 +173,7 @@ public class Boss4EnemyObject : BossEnemyObject
 
 	public override void RemoveAttackBulletObjects()
 	{
-		base.EscapeEnemyObject();
+		base.RemoveAttackBulletObjects();
 	}
 
 	public override void DamageBossEnemyObject(bool isDead)
