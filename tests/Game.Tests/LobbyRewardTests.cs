@@ -1,4 +1,4 @@
-// Jobs C.26, 30-32, 34-37: the lobby's prize draw, summons, invites, gift inbox, options, attendance, rewards, notices.
+// The lobby's prize draw, summons, invites, gift inbox, options, attendance, rewards, notices.
 using System;
 using System.IO;
 using System.Linq;

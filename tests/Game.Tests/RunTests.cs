@@ -1,4 +1,4 @@
-// Jobs B.9-23: a run in MainGame / HardGame, played through GameManager as the scene table builds it, and the
+// A run in MainGame / HardGame, played through GameManager as the scene table builds it, and the
 // tutorial run's end in GameTutorial. Collisions are sent as the physics engine would send them.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs A.1-8: boot, intro, title bootstrap, sign-in, guest play, loading.
+// Boot, intro, title bootstrap, sign-in, guest play, loading.
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -58,7 +58,7 @@ public class StartTests
 		return title;
 	}
 
-	// Jobs 2, 3 and the server part: a new player signs in from the title (connect data, balance tables, FB me and
+	// A new player signs in from the title (connect data, balance tables, FB me and
 	// friends, user data, rankings); a save, then a relaunch signed in, gives back what was saved.
 	[Fact]
 	public void FacebookSignInReachesThePlayButtonAndARelaunchGetsTheSavedCoinsBack()
@@ -103,7 +103,7 @@ public class StartTests
 		}
 	}
 
-	// Job 4: the hub sign-in from the title: the page signs in the account from the settings, the server checks it (a
+	// The hub sign-in from the title: the page signs in the account from the settings, the server checks it (a
 	// wrong password clears it, the client's own error path) and the hub player's user data, kept under the hub id, is read.
 	[Fact]
 	public void HubSignInChecksTheAccountAndReadsTheUserData()
@@ -134,7 +134,7 @@ public class StartTests
 		}
 	}
 
-	// Job 5: both terms ticked: UserInfomation=1, the balance tables are read again and the sign-in chain runs.
+	// Both terms ticked: UserInfomation=1, the balance tables are read again and the sign-in chain runs.
 	[Fact]
 	public void TermsBothTickedReadTheBalanceAndSignIn()
 	{
@@ -152,7 +152,7 @@ public class StartTests
 		}
 	}
 
-	// Jobs 6 and 7: guest play goes through Loading (a tip from the balance tables) to MainGame; Loading picks the
+	// Guest play goes through Loading (a tip from the balance tables) to MainGame; Loading picks the
 	// tutorial for a signed-in player who has not played it, HardGame for GameMode 1.
 	[Fact]
 	public void GuestPlayGoesThroughLoadingToMainGameAndLoadingPicksTheRun()
@@ -220,7 +220,7 @@ public class StartTests
 		}
 	}
 
-	// Job 8: every button, popup title and common message the screens show has its text in the language table.
+	// Every button, popup title and common message the screens show has its text in the language table.
 	[Fact]
 	public void EveryButtonTitleAndCommonMessageHasItsText()
 	{

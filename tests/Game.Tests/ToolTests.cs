@@ -1,5 +1,4 @@
-// Jobs D.38 (trap editor), D.40 (value protection), C.41 (NGUI's inventory example) and issue 6 (pattern sets
-// rolling from the pool).
+// The trap editor, the value protection, NGUI's inventory example and the pattern sets rolling from the pool.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
