@@ -1,4 +1,4 @@
-// Jobs C.26, 30-32, 34-37: the lobby's prize draw, summons, invites, gift inbox, options, attendance, rewards, notices.
+// The lobby's prize draw, summons, invites, gift inbox, options, attendance, rewards, notices.
 using System;
 using System.IO;
 using System.Linq;
@@ -280,6 +280,23 @@ public class LobbyRewardTests
 			Engine.Run(3);
 			Assert.False(Managers.Popup.popupReward.gameObject.activeSelf);
 			Assert.Equal(coin + 1000, Num(Stored(h), "Coin"));   // the day's attendance, no second tutorial reward
+		}
+	}
+
+	[Fact]
+	public void RewardWhoseSaveFailsLeavesTheNextSaveToStartTheRun()
+	{
+		using (var h = new Harness())
+		{
+			Returning(h);
+			h.Server.Dispose();   // the save after the reward popup's OK fails
+			Ok(h, Managers.Language.GetTextValue("Ranking.tutorialReward"));
+			h.Until(() => !Managers.Popup.popupLoading.activeSelf);
+			h.StartServer();
+			h.Tap("OnClickGameReady");
+			Engine.Run(1);
+			LobbyTests.Press(Engine.FindAll<RankingManager>()[0].rankingItemShopManager, "OnClickGameStart");
+			h.Until(() => Managers.Popup.popupBoxOpen.gameObject.activeSelf, 10);
 		}
 	}
 
