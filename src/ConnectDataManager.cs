@@ -310,20 +310,9 @@ public class ConnectDataManager : ConnectDelegate {
 
         this.ds.ChangeMsgHeaderSyncTime = this.CurrentSyncTime;
 
-        string nicknameInfo = "{\"FacebookNick\":\"" + EscapeJsonString(facebookNick) + "\",\"HubNick\":\"" + EscapeJsonString(hubNick) + "\"}";
+        string nicknameInfo = LitJson.JsonMapper.ToJson(new Dictionary<string, string> { { "FacebookNick", facebookNick ?? string.Empty }, { "HubNick", hubNick ?? string.Empty } });
 
         this.StartCoroutine(this.ds.getUserData(nicknameInfo));
-    }
-
-    private static string EscapeJsonString(string value) {
-        if(value == null) return string.Empty;
-        System.Text.StringBuilder sb = new System.Text.StringBuilder(value.Length);
-        foreach(char c in value) {
-            if(c == '"' || c == '\\') sb.Append('\\').Append(c);
-            else if(c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
-            else sb.Append(c);
-        }
-        return sb.ToString();
     }
 
     public void setUserData() {
