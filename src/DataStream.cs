@@ -30,7 +30,7 @@ public class DataStream
 	private const string URL_WORLDRANKING_DATA = "https://rank.service.example/r110p/get_ranking.php";
 	private const string URL_FRIENDSRANKING_DATA = "https://rank.service.example/r110p/get_ranking_friends.php";
 	private const string URL_SERVERTIME_DATA = "https://rank.service.example/r110p/get_time.php";
-	private const string URL_HUB_AUTOLOGIN = "http://hub.service.example/auto_login_check.php";
+	private const string URL_HUB_AUTOLOGIN = "https://hub.service.example/auto_login_check.php";
 	private const string URL_POPUP_INFO = "http://hub.service.example/cross_popup/popup_info.php";
 	private const string URL_LOG = "http://log.service.example/glog/put.php";
 	

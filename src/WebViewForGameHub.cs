@@ -100,7 +100,7 @@ public class WebViewForGameHub : MonoBehaviour
 			loginID = PlayerPrefs.GetString("hubUserId", string.Empty);
 			loginPW = PlayerPrefs.GetString("hubUserPw", string.Empty);
 			
-			string	url = "http://gamehub.example/connect.php";
+			string	url = "https://gamehub.example/connect.php";
 			url	+=	"?deviceid=" +	SystemInfo.deviceUniqueIdentifier;
 			url	+=	"&ostype="	+	osType;
 			url += 	"&service="	+	gameCode;
