@@ -646,7 +646,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 
 			if(characterNum == 5 && characterSpecialAbilityResetTime == 0) {
 				characterSpecialAbilityUI.StopAnimaionBg();
-				StartCoroutine(StartTimeCharacterSpecialAbility(characterSpecialAbilityPercentList[characterNum]));
+				StartCoroutine("StartTimeCharacterSpecialAbility", (float)characterSpecialAbilityPercentList[characterNum]);
 			}
 		} else if (state == MainCharacter.CharacterState.GiantReady) {
 			if(characterNum == 5) {
@@ -1558,7 +1558,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 				mainCharacter.characterState = MainCharacter.CharacterState.Run;
 				
 				if(characterNum == 5) {
-					StartCoroutine(StartTimeCharacterSpecialAbility(characterSpecialAbilityPercentList[characterNum]));
+					StartCoroutine("StartTimeCharacterSpecialAbility", (float)characterSpecialAbilityPercentList[characterNum]);
 				}
 				
 				StartCoroutine(DecreaseHP(0.5f, Managers.Balance.GameManagerInfo.DecreaseHP));
@@ -1606,7 +1606,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 		mainCharacter.BoosterEnd();
 		
 		if(characterNum == 5) {
-			StartCoroutine(StartTimeCharacterSpecialAbility(characterSpecialAbilityPercentList[characterNum]));
+			StartCoroutine("StartTimeCharacterSpecialAbility", (float)characterSpecialAbilityPercentList[characterNum]);
 		}
 		
 		StartCoroutine(DecreaseHP(0.5f, Managers.Balance.GameManagerInfo.DecreaseHP));
@@ -1758,7 +1758,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 		}
 		
 		isUseSummonSpecialAbility = false;
-		StartCoroutine(StartTimeCharacterSpecialAbility(characterSpecialAbilityPercentList[characterNum]));
+		StartCoroutine("StartTimeCharacterSpecialAbility", (float)characterSpecialAbilityPercentList[characterNum]);
 		StartCoroutine(gameState.ToString());
 		
 	}

@@ -192,6 +192,25 @@ public class RunTests
 	}
 
 	[Fact]
+	public void GiantItemPickedDuringTheSixthCharactersCountdownTakesTheAbilitysTurn()
+	{
+		using (var h = new Harness())
+		{
+			// The sixth character's ability makes it a giant when its countdown runs out; a giant item picked while
+			// the countdown runs stops it, the giant lasts the item's time alone and the countdown starts again after it.
+			GameManager gm = Run(h, beforeRun: () => Managers.UserData.CharacterList = new[] { 1, 0, 0, 0, 0, 2, 0 });
+			MainCharacter mc = Find<MainCharacter>();
+			Engine.Run(1f);
+			Body.OnItemUpdate(2);
+			Assert.True(mc.skillValue[2]);
+			Engine.Run(Managers.Balance.GameManagerInfo.ItemUseTime2PowerUp * (100 + Managers.UserData.CheckItemBuff(5)) / 100);
+			Assert.False(mc.skillValue[2]);
+			Engine.Run(0.2f);
+			Assert.InRange(gm.characterSpecialAbilityUI.gaugeSprite.fillAmount, 0.001f, 0.1f);
+		}
+	}
+
+	[Fact]
 	public void ThreeFeverItemsStartFeverAndEvent500EndsIt()
 	{
 		using (var h = new Harness())
