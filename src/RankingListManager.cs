@@ -346,7 +346,7 @@ public class RankingListManager : PopupDelegate
 
         for (int i = myStartIndex; i < myNextIndex; ++i)
         {
-            if (rankFriendsCellList.Count < myPageSize && rankFriendsCellList.Count < KakaoLeaderBoard.Instance.friendsRankingListData.Count)
+            if (rankFriendsCellList.Count <= i % myPageSize)
             {
                 if (i == myStartIndex && rankFriendsButtonList.Count == 0)
                 {
@@ -524,7 +524,7 @@ public class RankingListManager : PopupDelegate
 
         for (int i = startIndex; i < nextIndex; ++i)
         {
-            if (rankWorldCellList.Count < pageSize && rankWorldCellList.Count < KakaoLeaderBoard.Instance.worldRankingListData.Count)
+            if (rankWorldCellList.Count <= i % pageSize)
             {
                 if (i == startIndex && rankWorldButtonList.Count == 0)
                 {
