@@ -295,7 +295,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 			currentShopItem = Managers.UserData.CurrentShopItem;
 
 			if (luckyboxNum == 4) {
-				CharacterMaxHealth = CharacterMaxHealth * (100-Managers.Balance.Balance.LuckBoxDataList[4].AbilityPercent+summoner.HpPercent)/100;
+				CharacterMaxHealth = CharacterMaxHealth * (100-Managers.Balance.Balance.LuckBoxDataList[4].AbilityPercent)/100;
 			}
 			
 			if(currentShopItem[2] == 1) {
@@ -1695,6 +1695,7 @@ public class GameManager : PopupDelegate	//Using PopupDelegate for revive interf
 	{
 		itemGetCount[1] = 0;
 		mainCharacter.setItemAction(1, false);
+		haveShieldItem = false;
 		
 		if(characterNum == 4) {
 		}

@@ -211,6 +211,17 @@ public class RunTests
 	}
 
 	[Fact]
+	public void HealthLuckyBoxTakesItsPercentOffTheHealthThatTheSummonerRaised()
+	{
+		using (var h = new Harness())
+		{
+			GameManager gm = Run(h, signedIn: true, beforeRun: () => { Managers.UserData.UserInfor.Summoner.HpPercent = 20; while (Managers.UserData.SetLuckyBox() != 4) { } });
+			float health = Managers.UserData.CheckHealth(Managers.UserData.CurrentCharacter) * 1.2f * (100 - Managers.Balance.Balance.LuckBoxDataList[4].AbilityPercent) / 100;
+			Assert.Equal(health, gm.CharacterMaxHealth, 3);
+		}
+	}
+
+	[Fact]
 	public void ThreeFeverItemsStartFeverAndEvent500EndsIt()
 	{
 		using (var h = new Harness())
@@ -351,6 +362,26 @@ public class RunTests
 			Assert.False(Managers.Popup.popupCommonOkCancel.gameObject.activeSelf);
 			Assert.Equal(30 - price[0], Managers.UserData.Jewel);
 			h.Until(() => gm.resultUI.gameObject.activeSelf, 30);
+		}
+	}
+
+	[Fact]
+	public void ShieldBoosterGoneAfterAReviveLetsAShieldItemPutUpAShield()
+	{
+		using (var h = new Harness())
+		{
+			// The shield booster is up from the start; the health runs out with no hit, and the revive ends with no shield.
+			GameManager gm = Run(h, signedIn: true, beforeRun: () => Managers.UserData.CurrentShopItem = new[] { 0, 0, 0, 1, 0, 0 });
+			MainCharacter mc = Find<MainCharacter>();
+			Assert.True(mc.skillValue[1]);
+			Managers.UserData.Jewel = 30;
+			gm.CharacterCurrentHealth = 0.1f;
+			Die(h, hit: false);
+			h.Tap("OnClickOK");
+			h.Until(() => gm.gameState == GameManager.GameState.Playing, 30);
+			Assert.False(mc.skillValue[1]);
+			Body.OnItemUpdate(1);
+			Assert.True(mc.skillValue[1]);
 		}
 	}
 
