@@ -636,6 +636,7 @@ public class MainTitleUIManager : PopupDelegate
 		{	
 			KakaoMyInfo.Instance.setHub( PlayerPrefs.GetString( "hubUserId", string.Empty ), PlayerPrefs.GetString( "hubUserPw", string.Empty ), PlayerPrefs.GetString( "hubNickName", string.Empty ) );		
 			Managers.ConnectData.SetConnect( KakaoMyInfo.Instance.myInfo.facebook_id, KakaoMyInfo.Instance.myInfo.hub_id );
+			setConnectDelegate( Managers.ConnectData );
 			Managers.ConnectData.setHubAutoLogin();
 		}
 	}

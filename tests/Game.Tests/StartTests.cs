@@ -131,6 +131,17 @@ public class StartTests
 			Assert.Equal("hubuser", PlayerPrefs.GetString("hubUserId", ""));
 			Assert.Equal("Hubby", PlayerPrefs.GetString("hubNickName", ""));
 			Assert.Equal(777 + 1000, Managers.UserData.Coin);   // and the day's attendance coins
+
+			// A guest who takes the title's event banner first, then signs in to the hub: the hub account's data is read.
+			Engine.Reset();
+			PlayerPrefs.SetString("hubUserId", "");
+			title = Title(h);
+			title.playButton.SetActive(false);
+			h.Tap("PopupBanner.OnClickBanner");
+			h.Until(() => !Managers.Popup.popupLoading.activeSelf);
+			h.Tap("OnClickHubLogin");
+			h.Until(() => title.playButton.activeSelf && !Managers.Popup.popupLoading.activeSelf);
+			Assert.Equal(777 + 1000, Managers.UserData.Coin);
 		}
 	}
 
